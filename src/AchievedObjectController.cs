@@ -217,9 +217,9 @@ namespace MelsaVo
         /// </summary>
         public void Initialize()
         {
-            // The object unlocks when OpeningLevel is at most the max open level id times the max
-            // open world id. For example, level 4 in world 2 gives 8.
-            Initialized = OpeningLevel <= PlayerController.Instance.GetMaxOpenLevel().Id * PlayerController.Instance.GetMaxOpenWorld().Id;
+            // The object unlocks when OpeningLevel is at most the max open level's number over all
+            // worlds. For example, with 6 levels a world, level 4 in world 2 gives 10.
+            Initialized = OpeningLevel <= Game.LevelsInWorldCount * (PlayerController.Instance.GetMaxOpenWorld().Id - 1) + PlayerController.Instance.GetMaxOpenLevel().Id;
             AchievedObject = PlayerController.Instance.GetAchievedObjectState(Id);
             ResetState();
         }

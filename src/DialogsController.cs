@@ -236,10 +236,10 @@ namespace MelsaVo
                 DialogText.text = Localizator.GetText(step.TextKey);
             }
 
-            if (step.Animation != NodeEventTypes.None)
+            if (step.Animation != DialogAnimations.Blank)
             {
                 // The enum name is used directly as the animator state name, so every value other
-                // than None needs a state with exactly that name.
+                // than Blank needs a state with exactly that name.
                 Animator.Play(step.Animation.ToString());
             }
         }

@@ -152,8 +152,8 @@ namespace MelsaVo
 
         public void EnableLayer3(bool value)
         {
-            // Index 1 is the second layer in the list, layer id 2 by EnableUILayer's numbering.
-            Animator layerAnimator = UILayersObjects[1].GetComponent<Animator>();
+            // Layer 3 is UILayersObjects[2] by EnableUILayer's numbering.
+            Animator layerAnimator = UILayersObjects[2].GetComponent<Animator>();
 
             if (layerAnimator != null)
             {

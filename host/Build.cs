@@ -1,0 +1,90 @@
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace MelsaVo.Host
+{
+    /// <summary>
+    /// Pieces that every scene builder uses: objects, texts, buttons and images as a scene holds them.
+    /// </summary>
+    public static partial class SceneBuilders
+    {
+        /// <summary>
+        /// A new object under parent, or a scene root when parent is null.
+        /// </summary>
+        public static GameObject Obj(string name, GameObject parent = null, bool active = true)
+        {
+            GameObject gameObject = new GameObject(name);
+            if (parent != null)
+            {
+                gameObject.transform.SetParent(parent.transform);
+            }
+            gameObject.SetActive(active);
+            return gameObject;
+        }
+
+        public static T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component
+        {
+            return Obj(name, parent, active).AddComponent<T>();
+        }
+
+        public static TMP_Text Text(string name, GameObject parent, string text = "")
+        {
+            TMP_Text label = Add<TextMeshProUGUI>(name, parent);
+            label.text = text;
+            return label;
+        }
+
+        /// <summary>
+        /// A text that LocalizationModule fills from strings.xml.
+        /// </summary>
+        public static TMP_Text Label(string name, GameObject parent, string key, bool upper = false)
+        {
+            TMP_Text label = Text(name, parent);
+            LocalizationModule module = label.gameObject.AddComponent<LocalizationModule>();
+            module.Key = key;
+            module.LocalizableText = label;
+            module.ToLowe = upper;
+            return label;
+        }
+
+        /// <summary>
+        /// A button with a localized caption; in a prefab, listeners should be methods of the
+        /// prefab's own components so that its copies call their own.
+        /// </summary>
+        public static Button Button(string name, GameObject parent, string key, params UnityAction[] onClick)
+        {
+            Button button = Add<Button>(name, parent);
+            button.gameObject.AddComponent<Image>();
+            if (key != null)
+            {
+                Label("Text", button.gameObject, key);
+            }
+            foreach (UnityAction action in onClick)
+            {
+                button.onClick.AddListener(action);
+            }
+            return button;
+        }
+
+        public static Image Image(string name, GameObject parent, string sprite = null, bool active = true)
+        {
+            Image image = Add<Image>(name, parent, active);
+            if (sprite != null)
+            {
+                image.sprite = Engine.BlankSprite(sprite);
+            }
+            return image;
+        }
+
+        /// <summary>
+        /// Sets a serialized field that the script exposes without a setter, as the scene file does.
+        /// </summary>
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine: Component (a part of a GameObject) and Behaviour (a component that can be
+// enabled and disabled), plus the component attributes the engine reads.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_go;
+        internal long m_seq;
+
+        public GameObject gameObject => m_go;
+        public Transform transform => m_go?.m_transform;
+
+        internal override string GetName() => m_go != null ? m_go.m_name : m_name;
+        internal override void SetName(string value) { if (m_go != null) m_go.m_name = value; else m_name = value; }
+        internal override bool Alive => !m_destroyed && m_go != null && !m_go.m_destroyed;
+
+        public T GetComponent<T>() => m_go.GetComponent<T>();
+        public Component GetComponent(Type type) => m_go.GetComponent(type);
+        public T[] GetComponents<T>() => m_go.GetComponents<T>();
+        public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => m_go.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_enabled = true;
+
+        /// <summary>Turning it off sends OnDisable, turning it on OnEnable (when the object is active).</summary>
+        public bool enabled
+        {
+            get => m_enabled;
+            set { if (m_enabled == value) return; m_enabled = value; Runtime.EnabledChanged(this); }
+        }
+
+        public bool isActiveAndEnabled => m_enabled && m_go != null && m_go.activeInHierarchy;
+    }
+
+    /// <summary>AddComponent adds the required components first (RectTransform turns the transform into one).</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public sealed class DisallowMultipleComponent : Attribute { }
+}

@@ -1,0 +1,101 @@
+// Stand-in for the Unity engine: Application, Screen, Time, Debug, Random, Cursor and the immediate-mode GUI.
+// The host and the tests set Application's paths, names and language and the screen size.
+using System;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static string dataPath { get; set; } = "";
+        public static string persistentDataPath { get; set; } = "";
+        public static string productName { get; set; } = "";
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static bool isPlaying => true;
+
+        /// <summary>True once the game asked to quit; the host stops then.</summary>
+        public static bool QuitRequested { get; set; }
+
+        public static void Quit() { QuitRequested = true; Engine.Log("Application.Quit"); }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+    }
+
+    /// <summary>Time passes only as the host runs frames: each frame is Engine.FrameStep seconds long.</summary>
+    public static class Time
+    {
+        internal static double s_time, s_unscaled;
+        internal static long s_frame;
+
+        public static float timeScale { get; set; } = 1f;
+        public static float deltaTime => Engine.FrameStep * timeScale;
+        public static float unscaledDeltaTime => Engine.FrameStep;
+        public static float fixedDeltaTime => Engine.FrameStep;
+        public static float time => (float)s_time;
+        public static float unscaledTime => (float)s_unscaled;
+        public static float realtimeSinceStartup => (float)s_unscaled;
+        public static int frameCount => (int)s_frame;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogWarning(object message) => Log(message);
+        public static void LogError(object message) => Log(message);
+        public static void LogException(Exception exception) => Log(exception);
+    }
+
+    /// <summary>Random numbers; Engine.Reset seeds them with a fixed seed so runs repeat.</summary>
+    public static class Random
+    {
+        static System.Random rng = new System.Random(0);
+
+        public static void InitState(int seed) => rng = new System.Random(seed);
+        public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
+        public static float value => (float)rng.NextDouble();
+    }
+
+    public enum CursorMode { Auto, ForceSoftware }
+
+    public static class Cursor
+    {
+        /// <summary>The texture last given to SetCursor (null: the system cursor).</summary>
+        public static Texture2D CurrentTexture { get; private set; }
+        public static Vector2 CurrentHotspot { get; private set; }
+        public static bool visible { get; set; } = true;
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { CurrentTexture = texture; CurrentHotspot = hotspot; }
+        internal static void Reset() { CurrentTexture = null; CurrentHotspot = Vector2.zero; visible = true; }
+    }
+
+    public static class GUI
+    {
+        /// <summary>The text of the last label drawn in this frame's OnGUI (null when none).</summary>
+        public static string LastLabel { get; internal set; }
+
+        public static void Label(Rect position, string text) => LastLabel = text;
+        public static void Label(Rect position, string text, GUIStyle style) => LastLabel = text;
+    }
+
+    [Serializable]
+    public sealed class GUIStyle
+    {
+        public int fontSize;
+        public bool wordWrap;
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; wordWrap = other.wordWrap; }
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+}

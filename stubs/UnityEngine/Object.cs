@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine: UnityEngine.Object, the base of everything the engine owns.
+// A destroyed object compares equal to null (==, Equals, and `if (obj)`), as in Unity.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        internal string m_name = "";
+        internal bool m_destroyed;
+
+        public string name { get => GetName(); set => SetName(value); }
+
+        internal virtual string GetName() => m_name;
+        internal virtual void SetName(string value) => m_name = value;
+        internal virtual bool Alive => !m_destroyed;
+
+        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive;
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xNull = (object)x == null || !x.Alive, yNull = (object)y == null || !y.Alive;
+            if ((object)x == null || (object)y == null) return xNull && yNull;
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y) => !(x == y);
+        public static implicit operator bool(Object o) => (object)o != null && o.Alive;
+
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, position, rotation, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, position, rotation, null);
+
+        /// <summary>Destroys the object at the end of the frame (a GameObject with its children).</summary>
+        public static void Destroy(Object obj) => Runtime.Destroy(obj);
+
+        /// <summary>Keeps the object's root across scene loads.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.m_dontDestroy = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (T t in FindObjectsOfType<T>()) return t;
+            return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject go in Runtime.objects)
+            {
+                if (!go.Alive || go.m_asset || !go.activeInHierarchy) continue;
+                if (go is T g) found.Add(g);
+                foreach (Component c in go.m_components)
+                    if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled)) found.Add(t);
+            }
+            return found.ToArray();
+        }
+    }
+}

@@ -1,0 +1,115 @@
+// Stand-in for the Unity engine: Resources (text files beside the program, or assets the host registered),
+// TextAsset, Texture/Texture2D, Sprite and WWW (reads a local file; a PNG gives a texture of its size).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes" };
+
+        /// <summary>A text file Application.dataPath/Resources/PATH(.txt|.xml|.json|.bytes) as a TextAsset; else the asset
+        /// registered under PATH with Engine.RegisterAsset; else null.</summary>
+        public static Object Load(string path) => Load(path, typeof(Object));
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null) return null;
+            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            {
+                foreach (string ext in textExtensions)
+                {
+                    string file = Path.Combine(Application.dataPath ?? "", "Resources", path + ext);
+                    if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+                }
+            }
+            return Runtime.assets.TryGetValue(path, out Object asset) && systemTypeInstance.IsInstanceOfType(asset) && asset ? asset : null;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] m_bytes;
+
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { m_bytes = bytes; }
+
+        public string text
+        {
+            get
+            {
+                int bom = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+                return System.Text.Encoding.UTF8.GetString(m_bytes, bom, m_bytes.Length - bom);
+            }
+        }
+
+        public byte[] bytes => (byte[])m_bytes.Clone();
+        public override string ToString() => text;
+    }
+
+    public class Texture : Object
+    {
+        internal int m_width, m_height;
+        public virtual int width { get => m_width; set => m_width = value; }
+        public virtual int height { get => m_height; set => m_height = value; }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { m_width = width; m_height = height; }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100f;
+
+        private Sprite() { }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
+            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+
+        /// <summary>A blank placeholder sprite (used by Engine.BlankSprite).</summary>
+        internal static Sprite Blank(string name) => Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
+    }
+
+    /// <summary>Reads a local file at once: url is "file://" + path or a path.</summary>
+    public class WWW : IDisposable
+    {
+        readonly byte[] m_bytes;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = url ?? "";
+            if (path.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+            {
+                path = path.Substring(5).TrimStart('/');
+                if (!(path.Length > 1 && path[1] == ':')) path = "/" + path;
+            }
+            try { m_bytes = File.ReadAllBytes(path); }
+            catch (Exception e) { m_bytes = new byte[0]; error = e.Message; }
+            string n = Path.GetFileNameWithoutExtension(path);
+            // A PNG keeps its width and height big-endian at bytes 16..23.
+            bool png = m_bytes.Length >= 24 && m_bytes[1] == 'P' && m_bytes[2] == 'N' && m_bytes[3] == 'G';
+            texture = new Texture2D(png ? BigEndian(16) : 0, png ? BigEndian(20) : 0) { name = n };
+        }
+
+        int BigEndian(int i) => (m_bytes[i] << 24) | (m_bytes[i + 1] << 16) | (m_bytes[i + 2] << 8) | m_bytes[i + 3];
+
+        public string url { get; }
+        public string error { get; }
+        public bool isDone => true;
+        public float progress => 1f;
+        public byte[] bytes => m_bytes;
+        public string text => System.Text.Encoding.UTF8.GetString(m_bytes);
+        public Texture2D texture { get; }
+        public void Dispose() { }
+    }
+}

@@ -1,0 +1,292 @@
+using System;
+using System.IO;
+using System.Linq;
+using MelsaVo.Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace MelsaVo.Tests
+{
+    /// <summary>
+    /// Start-up, the Title scene, options, pause on focus loss, Cheats; Game.xml, Localizator and player data rules.
+    /// </summary>
+    public class StartupTests : EngineTest
+    {
+        public StartupTests()
+        {
+            Logo.CurrentLogo = null;
+        }
+
+        private static void Start()
+        {
+            Engine.LoadScene("Loader");
+            Engine.RunFrames(2);
+        }
+
+        private static void Press(string path)
+        {
+            Assert.True(Engine.Click(Engine.Find(path).GetComponent<Button>()), path);
+            Engine.RunFrame();
+        }
+
+        /// <summary>
+        /// A data folder of its own under the save folder, with the given files.
+        /// </summary>
+        private string DataPath(string file, string content)
+        {
+            string path = Path.Combine(SaveDir, "data", file);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, content);
+            return Path.Combine(SaveDir, "data");
+        }
+
+        [Fact]
+        public void StartReachesTitleWithANewPlayer()
+        {
+            Start();
+
+            Assert.Equal("Title", Engine.ActiveSceneName);
+            Assert.Equal("en", Game.Language);
+            Assert.True(LoaderController.Instance.GameReady);
+            Assert.Equal("MelsaVo", Localizator.GetText("windowname_pc"));
+            Assert.Equal(2, PlayerController.Instance.CurrentPlayerData.WorldsData.Count);
+            Assert.True(File.Exists(Path.Combine(SaveDir, "PlayerData.json")));
+            Assert.NotNull(Engine.Find("Options"));
+            Assert.Null(Engine.Find("Loader"));
+        }
+
+        [Fact]
+        public void SecondStartLoadsTheSavedPlayer()
+        {
+            Start();
+            PlayerController.Instance.SetLevelState(1, 1, true, 2);
+            PlayerController.Instance.AddCurrency(42);
+
+            Engine.Reset();
+            SceneBuilders.RegisterAll();
+            Start();
+
+            PlayerData data = PlayerController.Instance.CurrentPlayerData;
+            Assert.Equal(42, data.CurrencyQuantity);
+            Assert.Equal(2, data.WorldsData[0].LevelsData[0].StarsCount);
+            Assert.Equal(-1, PlayerController.Instance.GetHorsePartState(2));
+        }
+
+        [Fact]
+        public void TitleShowsLocalizedMenuAndSizedCamera()
+        {
+            Screen.width = 1000;
+            Screen.height = 1000;
+            Start();
+
+            Assert.Equal("Play", Engine.Find("Menu Window/Play/Text").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal("logo_en", Engine.Find("Logo").GetComponent<Image>().sprite.name);
+            Assert.Equal(16f / 9f * 5f, Engine.Find("Main Camera").GetComponent<Camera>().orthographicSize, 3);
+
+            Press("Menu Window/Play");
+            Assert.Equal("Map", Engine.ActiveSceneName);
+        }
+
+        [Fact]
+        public void LocalizationModuleUpperCasesWhereItsFlagIsSet()
+        {
+            Start();
+            TMPro.TMP_Text text = SceneBuilders.Label("Caption", null, "button_play", true);
+            Engine.RunFrame();
+
+            Assert.Equal("PLAY", text.text);
+        }
+
+        [Fact]
+        public void GameLogoFromTheLanguageFolderIsKeptForLaterScenes()
+        {
+            Start();
+            byte[] png = new byte[24];
+            "\x89PNG\r\n\x1a\n".Select(c => (byte)c).ToArray().CopyTo(png, 0);
+            png[19] = 64;
+            png[23] = 32;
+            string data = DataPath("Resources/Localization/en/gameLogo.png", "");
+            File.WriteAllBytes(Path.Combine(data, "Resources/Localization/en/gameLogo.png"), png);
+            Application.dataPath = data;
+
+            Engine.LoadScene("Title");
+            Engine.RunFrame();
+            Assert.Equal(64, Engine.Find("Logo").GetComponent<Image>().sprite.texture.width);
+
+            File.Delete(Path.Combine(data, "Resources/Localization/en/gameLogo.png"));
+            Engine.LoadScene("Title");
+            Engine.RunFrame();
+            Assert.Equal(32, Engine.Find("Logo").GetComponent<Image>().sprite.texture.height);
+        }
+
+        [Fact]
+        public void OptionsWindowSetsTextureAndCursorWhileMarkingAWindowOpen()
+        {
+            Start();
+            Press("Menu Window/Options");
+            Assert.True(Engine.Find("Options/Options Window").activeSelf);
+            Assert.True(Game.AnyWindowActive);
+
+            Press("Options/Options Window/Texture 2");
+            Press("Options/Options Window/Cursor");
+            Assert.Equal(1, Options.Instance.TextureSelect);
+            Assert.True(Options.Instance.EnableGameCursor);
+
+            Press("Options/Options Window/Close");
+            Assert.False(Engine.Find("Options/Options Window").activeSelf);
+        }
+
+        [Fact]
+        public void FocusLossOpensOnePauseWindowThatContinueCloses()
+        {
+            Start();
+            AudioSource track = Engine.Find("AudioController/TitleTrack").GetComponent<AudioSource>();
+
+            Engine.SetFocus(false);
+            Engine.SetFocus(false);
+            Engine.RunFrame();
+            GameObject first = Game.PauseWindow;
+            Assert.Single(Engine.SceneRoots, x => x.name == "Pause Window(Clone)");
+            Assert.True(track.IsPaused);
+
+            Press("Pause Window(Clone)/Continue");
+            Assert.True(Game.PauseWindow == null);
+            Assert.True(track.isPlaying);
+            Assert.False(Game.AnyWindowActive);
+
+            Engine.SetFocus(false);
+            Assert.True(Game.PauseWindow != null && Game.PauseWindow != first);
+        }
+
+        [Fact]
+        public void CheatsStayOnlyWithTheCheatsFile()
+        {
+            Start();
+            Assert.Null(Engine.Find("Cheats"));
+
+            string file = Path.Combine(Application.dataPath, "Cheats");
+            File.WriteAllText(file, "");
+            try
+            {
+                Engine.Reset();
+                SceneBuilders.RegisterAll();
+                Start();
+                Engine.SetKey(KeyCode.F1, true);
+                Engine.RunFrame();
+                Assert.StartsWith("Map: Keypad0", GUI.LastLabel);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Theory]
+        [InlineData("autoLocalization=\"true\"", SystemLanguage.German, "de")]
+        [InlineData("autoLocalization=\"true\"", SystemLanguage.Japanese, "en")]
+        [InlineData("autoLocalization=\"false\"", SystemLanguage.German, "fr")]
+        [InlineData("", SystemLanguage.German, "fr")]
+        [InlineData("autoLocalization=\"yes\"", SystemLanguage.German, "fr")]
+        public void GameXmlChoosesTheLanguage(string auto, SystemLanguage system, string language)
+        {
+            Application.dataPath = DataPath("Resources/Game.xml", "<config platform=\"mac\" language=\"fr\" " + auto + "/>");
+            Application.systemLanguage = system;
+            new GameObject("Loader").AddComponent<LoaderController>();
+
+            Game.Initialize(new GameplaySettings { WorldsCount = 3 });
+
+            Assert.Equal(language, Game.Language);
+            Assert.Equal("mac", Game.Platform);
+            Assert.Equal(3, Game.WorldsCount);
+            Assert.True(LoaderController.Instance.GameReady);
+        }
+
+        [Fact]
+        public void GameXmlBesideTheDataFolderServesWhenTheDataFolderHasNone()
+        {
+            DataPath("Data/Resources/Game.xml", "<config platform=\"linux\" language=\"ru\"/>");
+            Application.dataPath = Path.Combine(SaveDir, "data", "Game_Data");
+            Directory.CreateDirectory(Application.dataPath);
+            new GameObject("Loader").AddComponent<LoaderController>();
+
+            Game.Initialize(new GameplaySettings());
+
+            Assert.Equal("ru", Game.Language);
+        }
+
+        [Fact]
+        public void LocalizatorFallsBackToEnglishAndKeepsItsKeyRules()
+        {
+            Game.Language = "de";
+            Localizator.Initialize();
+            Assert.Equal("Play", Localizator.GetText("button_play"));
+            Assert.Equal("no_such_key", Localizator.GetText("no_such_key"));
+            Assert.Equal("5 coins", Localizator.GetRegexText("N. coins", "N", "5"));
+
+            Application.dataPath = DataPath("Resources/Localization/xx/strings.xml",
+                "<Table><Row><Cell><Data>a</Data></Cell><Cell><Data>first</Data></Cell></Row>" +
+                "<Row><Cell><Data>a</Data></Cell><Cell><Data>second</Data></Cell></Row>" +
+                "<Row><Cell><Data></Data></Cell><Cell><Data>empty</Data></Cell></Row></Table>");
+            Game.Language = "xx";
+            Localizator.Initialize();
+            Assert.Equal("first", Localizator.GetText("a"));
+            Assert.Equal("", Localizator.GetText(""));
+            Assert.Equal("button_play", Localizator.GetText("button_play"));
+        }
+
+        [Fact]
+        public void NewPlayerHasTheShapeOfTheGameCounts()
+        {
+            Start();
+            PlayerData data = PlayerController.Instance.CurrentPlayerData;
+
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, data.WorldsData[1].LevelsData.Select(x => x.Id));
+            Assert.Equal(new[] { true, false }, data.WorldsData.Select(x => x.IsOpen));
+            Assert.Equal(1, data.WorldsData[0].LevelsData.Count(x => x.IsOpen));
+            Assert.Equal((1, 1), (data.CurrentWorld, data.CurrentLevel));
+            Assert.Equal(new[] { 4, 12, 3, 4, 6 }, new[] { data.AchievedObjectsStates, data.LevelsCoinsStates, data.MinigamesCoinsStates, data.DialogsStates, data.TutorialPagesStates }.Select(x => x.Count));
+            Assert.Equal(12, PlayerController.Instance.GetAchievedCoinsState(12).Id);
+            Assert.Equal(new[] { -1, -1, -1 }, data.HorsePartStates);
+        }
+
+        [Fact]
+        public void OpeningLevelsMovesTheMaxOpenAndCompleteLevels()
+        {
+            Start();
+            PlayerController player = PlayerController.Instance;
+            Assert.Equal(0, player.GetMaxCompleteLevel().Id);
+
+            player.SetLevelState(1, 1, true, 3);
+            player.SetLevelState(1, 1, true, 1);
+            player.RequestOpenNextLevel();
+            Assert.Equal(3, player.GetLevelState(1, 1).StarsCount);
+            Assert.Equal((1, 2, 1), (player.GetMaxOpenWorld().Id, player.GetMaxOpenLevel().Id, player.GetMaxCompleteLevel().Id));
+
+            player.CurrentPlayerData.CurrentLevel = 6;
+            player.RequestOpenNextLevel();
+            Assert.Equal((2, 1, 0), (player.GetMaxOpenWorld().Id, player.GetMaxOpenLevel().Id, player.GetMaxCompleteLevel().Id));
+
+            player.CurrentPlayerData.CurrentWorld = 2;
+            player.CurrentPlayerData.CurrentLevel = 1;
+            player.RequestOpenNextLevel();
+            player.CurrentPlayerData.CurrentLevel = 6;
+            player.RequestOpenNextLevel();
+            Assert.Equal(2, player.GetMaxOpenLevel().Id);
+        }
+
+        [Fact]
+        public void DeletePlayerStartsANewSavedPlayer()
+        {
+            Start();
+            PlayerController.Instance.AddCurrency(10);
+            PlayerController.Instance.SetHorsePartState(0, 2);
+
+            PlayerController.Instance.DeletePlayer();
+            PlayerController.Instance.LoadData();
+
+            Assert.Equal(0, PlayerController.Instance.CurrentPlayerData.CurrencyQuantity);
+            Assert.Equal(-1, PlayerController.Instance.GetHorsePartState(0));
+        }
+    }
+}
