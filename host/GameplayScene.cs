@@ -162,7 +162,7 @@ namespace MelsaVo.Host
             gc.CurrencyOnLevelText = Add<TextMeshProUGUI>("Coins", gui);
             Button("Menu", gui, "button_menu", () => menu.EnableMainWindow(true));
             Button("Background", gui, "button_background", () => gc.EnableBackground(true));
-            gc.ModeChangerObject = Obj("Mode");
+            gc.ModeChangerObject = Obj("Mode", gui);
             Button("Paint", gc.ModeChangerObject, "button_paint", () => gc.EnableCrossMode(false));
             Button("Cross", gc.ModeChangerObject, "button_cross", () => gc.EnableCrossMode(true));
 
@@ -230,7 +230,7 @@ namespace MelsaVo.Host
 
         private static DialogPage GameplayDialog(int id, int level, params string[] texts)
         {
-            DialogPage page = new DialogPage { Id = id, Key = "gameplay_" + id, World = 1, Level = level, Autoplay = true, LevelToAvailableState = LevelStates.Available, EndDialogEvent = new UnityEvent(), Steps = new List<DialogStep>() };
+            DialogPage page = new DialogPage { Id = id, Key = "gameplay_" + id, World = 1, Level = level, Autoplay = true, LevelToAvailableState = LevelStates.IsOpen, EndDialogEvent = new UnityEvent(), Steps = new List<DialogStep>() };
             foreach (string text in texts)
             {
                 page.Steps.Add(new DialogStep { LockClickTime = 1, AutoClickTime = 10, StepColor = Color.white, AvailableSkipButton = true, TextKey = text, StepBackgroundSprite = Engine.BlankSprite("dialog_back"), Animation = page.Steps.Count == 0 ? DialogAnimations.Character1Show : DialogAnimations.Blank });

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace MelsaVo.Host
@@ -7,14 +8,14 @@ namespace MelsaVo.Host
     public static partial class SceneBuilders
     {
         /// <summary>
-        /// The Minigame scene: two pictures with five differences each, for three minigames.
+        /// The Minigame scene: two pictures with five differences, for each of the three minigames; after
+        /// the last find the complete window shows for 3 s, then the game returns to the map.
         /// </summary>
         public static void BuildMinigame()
         {
             BackgroundController background = Add<BackgroundController>("Background");
             MinigameController game = Add<MinigameController>("Minigame");
             game.NumberTriggers = 5;
-            game.LabelRadius = 40;
             game.LabelAnimeSpeed = 500f;
             game.SpeedHintFocuEffect = 2f;
             game.TimeAwaitedInSec = 10f;
@@ -26,8 +27,7 @@ namespace MelsaVo.Host
             game.RightMarginImagesSource = Image("Picture", right);
             for (int m = 1; m <= 3; m++)
             {
-                Obj("Background " + m, background.gameObject).AddComponent<Image>().sprite = Engine.BlankSprite("minigame_back_" + m);
-                background.BackgroundsObjects.Add(background.transform.GetChild(m - 1).gameObject);
+                background.BackgroundsObjects.Add(Image("Background " + m, background.gameObject, "minigame_back_" + m).gameObject);
                 game.LeftMarginImages.Add(Engine.BlankSprite("minigame_" + m + "_left"));
                 game.RightMarginImages.Add(Engine.BlankSprite("minigame_" + m + "_right"));
                 // Per difference: its place, and its trigger shape (rotation x/z, place, size).
@@ -76,9 +76,9 @@ namespace MelsaVo.Host
             Window complete = Add<Window>("Complete Window", game.gameObject, false);
             Label("Title", complete.gameObject, "minigame_complete");
             game.SequentialEvents = game.gameObject.AddComponent<SequentialEvents>();
-            game.SequentialEvents.Events.Add(new SequentialEventsItem { Events = new UnityEngine.Events.UnityEvent(), WaitForSeconds = 3f });
+            game.SequentialEvents.Events.Add(new SequentialEventsItem { Events = new UnityEvent(), WaitForSeconds = 3f });
             game.SequentialEvents.Events[0].Events.AddListener(() => complete.SetActive(true));
-            game.SequentialEvents.Events.Add(new SequentialEventsItem { Events = new UnityEngine.Events.UnityEvent() });
+            game.SequentialEvents.Events.Add(new SequentialEventsItem { Events = new UnityEvent() });
             game.SequentialEvents.Events[1].Events.AddListener(() => game.GoToBack(true));
 
             Window pause = Add<Window>("Pause Window", game.gameObject, false);

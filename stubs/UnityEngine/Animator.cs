@@ -14,8 +14,6 @@ namespace UnityEngine
 
         internal string m_state = "";
         internal Dictionary<string, int> m_ints = new Dictionary<string, int>();
-        internal Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-        internal Dictionary<string, float> m_floats = new Dictionary<string, float>();
         internal List<StateEvent> m_events = new List<StateEvent>();
 
         /// <summary>The state last played (a builder may set the default state; setting it fires no events).</summary>
@@ -41,7 +39,7 @@ namespace UnityEngine
             m_state = stateName ?? "";
             Runtime.CancelAnimEvents(this, null);
             foreach (StateEvent e in m_events.ToArray())
-                if (e.parameter == null && e.state == m_state) Runtime.ScheduleAnimEvent(this, null, e.length, e.action);
+                if (e.parameter is null && e.state == m_state) Runtime.ScheduleAnimEvent(this, null, e.length, e.action);
         }
 
         public int GetInteger(string name) => m_ints.TryGetValue(name, out int v) ? v : 0;
@@ -55,12 +53,5 @@ namespace UnityEngine
             foreach (StateEvent e in m_events.ToArray())
                 if (e.parameter == name && e.value == value) Runtime.ScheduleAnimEvent(this, name, e.length, e.action);
         }
-
-        public bool GetBool(string name) => m_bools.TryGetValue(name, out bool v) && v;
-        public void SetBool(string name, bool value) => m_bools[name] = value;
-        public float GetFloat(string name) => m_floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetFloat(string name, float value) => m_floats[name] = value;
-        public void SetTrigger(string name) => m_bools[name] = true;
-        public void ResetTrigger(string name) => m_bools[name] = false;
     }
 }

@@ -12,9 +12,9 @@ namespace UnityEngine
         public GameObject gameObject => m_go;
         public Transform transform => m_go?.m_transform;
 
-        internal override string GetName() => m_go != null ? m_go.m_name : m_name;
-        internal override void SetName(string value) { if (m_go != null) m_go.m_name = value; else m_name = value; }
-        internal override bool Alive => !m_destroyed && m_go != null && !m_go.m_destroyed;
+        internal override string GetName() => m_go is not null ? m_go.m_name : m_name;
+        internal override void SetName(string value) { if (m_go is not null) m_go.m_name = value; else m_name = value; }
+        internal override bool Alive => !m_destroyed && m_go is not null && !m_go.m_destroyed;
 
         public T GetComponent<T>() => m_go.GetComponent<T>();
         public Component GetComponent(Type type) => m_go.GetComponent(type);
@@ -23,7 +23,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -37,19 +36,15 @@ namespace UnityEngine
             set { if (m_enabled == value) return; m_enabled = value; Runtime.EnabledChanged(this); }
         }
 
-        public bool isActiveAndEnabled => m_enabled && m_go != null && m_go.activeInHierarchy;
+        public bool isActiveAndEnabled => m_enabled && m_go is not null && m_go.activeInHierarchy;
     }
 
     /// <summary>AddComponent adds the required components first (RectTransform turns the transform into one).</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
-
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class DisallowMultipleComponent : Attribute { }
 }

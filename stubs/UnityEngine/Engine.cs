@@ -105,7 +105,7 @@ namespace UnityEngine
             get
             {
                 foreach (GameObject go in Runtime.objects.ToArray())
-                    if (!go.m_destroyed && !go.m_asset && go.m_transform.m_parent == null) yield return go;
+                    if (!go.m_destroyed && !go.m_asset && go.m_transform.m_parent is null) yield return go;
             }
         }
 
@@ -119,8 +119,8 @@ namespace UnityEngine
             foreach (string part in path.Trim('/').Split('/'))
             {
                 found = level.Find(g => g.name == part);
-                if (found == null && int.TryParse(part, out int i) && i >= 0 && i < level.Count) found = level[i];
-                if (found == null) return null;
+                if (found is null && int.TryParse(part, out int i) && i >= 0 && i < level.Count) found = level[i];
+                if (found is null) return null;
                 level = new List<GameObject>();
                 foreach (Transform t in found.m_transform.m_children) level.Add(t.m_go);
             }

@@ -14,12 +14,9 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> m_listeners = new List<Delegate>();
 
-        internal void Add(Delegate d) { if (d != null) m_listeners.Add(d); }
+        internal void Add(Delegate d) { if (d is not null) m_listeners.Add(d); }
         internal void Remove(Delegate d) { int i = m_listeners.LastIndexOf(d); if (i >= 0) m_listeners.RemoveAt(i); }
         public void RemoveAllListeners() => m_listeners.Clear();
-
-        /// <summary>Number of listeners (not a Unity member; lets tests see the wiring).</summary>
-        public int ListenerCount => m_listeners.Count;
     }
 
     [Serializable]

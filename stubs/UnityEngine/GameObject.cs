@@ -21,11 +21,6 @@ namespace UnityEngine
             Runtime.RegisterObject(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public Transform transform => m_transform;
         public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
@@ -34,7 +29,7 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = m_transform; t != null; t = t.m_parent)
+                for (Transform t = m_transform; t is not null; t = t.m_parent)
                     if (!t.m_go.m_activeSelf) return false;
                 return true;
             }
@@ -86,16 +81,6 @@ namespace UnityEngine
             if (!includeInactive && !go.m_activeSelf) return;
             foreach (Component c in go.m_components) if (c is T t) list.Add(t);
             foreach (Transform child in go.m_transform.m_children.ToArray()) Collect(child.m_go, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                T c = t.m_go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
         }
     }
 }

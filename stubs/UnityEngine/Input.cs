@@ -32,7 +32,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => cur.Contains(key);
         public static bool GetKeyDown(KeyCode key) => cur.Contains(key) && !prev.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !cur.Contains(key) && prev.Contains(key);
-        public static bool anyKey => cur.Count > 0;
         public static bool anyKeyDown { get { foreach (KeyCode k in cur) if (!prev.Contains(k)) return true; return false; } }
     }
 

@@ -33,10 +33,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => Engine.FrameStep * timeScale;
         public static float unscaledDeltaTime => Engine.FrameStep;
-        public static float fixedDeltaTime => Engine.FrameStep;
         public static float time => (float)s_time;
         public static float unscaledTime => (float)s_unscaled;
-        public static float realtimeSinceStartup => (float)s_unscaled;
         public static int frameCount => (int)s_frame;
     }
 
@@ -57,7 +55,6 @@ namespace UnityEngine
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
-        public static float value => (float)rng.NextDouble();
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -66,11 +63,9 @@ namespace UnityEngine
     {
         /// <summary>The texture last given to SetCursor (null: the system cursor).</summary>
         public static Texture2D CurrentTexture { get; private set; }
-        public static Vector2 CurrentHotspot { get; private set; }
-        public static bool visible { get; set; } = true;
 
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { CurrentTexture = texture; CurrentHotspot = hotspot; }
-        internal static void Reset() { CurrentTexture = null; CurrentHotspot = Vector2.zero; visible = true; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => CurrentTexture = texture;
+        internal static void Reset() => CurrentTexture = null;
     }
 
     public static class GUI
@@ -87,8 +82,6 @@ namespace UnityEngine
     {
         public int fontSize;
         public bool wordWrap;
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; wordWrap = other.wordWrap; }
     }
 
     public enum SystemLanguage

@@ -12,14 +12,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Runtime.coroutines) if (c.m_owner == (object)this && c.m_root == routine) c.Stop(); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == (object)this) routine.Stop(); }
+        public void StopCoroutine(Coroutine routine) { if (routine is not null && routine.m_owner == (object)this) routine.Stop(); }
         public void StopAllCoroutines() => Runtime.StopCoroutines(this);
 
         /// <summary>Calls the method of that name (any access, no parameters) after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Runtime.invokes.Add(new Runtime.InvokeTimer { owner = this, method = methodName, at = Time.s_time + time, frame = Time.s_frame });
         public void CancelInvoke() => Runtime.invokes.RemoveAll(t => t.owner == (object)this);
         public void CancelInvoke(string methodName) => Runtime.invokes.RemoveAll(t => t.owner == (object)this && t.method == methodName);
-        public bool IsInvoking(string methodName) => Runtime.invokes.Exists(t => t.owner == (object)this && t.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -90,8 +89,8 @@ namespace UnityEngine
 
         internal bool OwnerRuns => m_owner.Alive && !m_owner.m_go.m_asset && m_owner.m_go.activeInHierarchy;
 
-        internal bool Ready => !m_done && m_waitFor == null && Time.s_frame >= m_readyFrame
-            && (m_until < 0 || Time.s_time + 1e-5 >= m_until) && (m_op == null || m_op.isDone);
+        internal bool Ready => !m_done && m_waitFor is null && Time.s_frame >= m_readyFrame
+            && (m_until < 0 || Time.s_time + 1e-5 >= m_until) && (m_op is null || m_op.isDone);
 
         /// <summary>Runs until the next yield that waits.</summary>
         internal void Step()
@@ -130,7 +129,7 @@ namespace UnityEngine
         void Finish()
         {
             Stop();
-            if (m_waiters == null) return;
+            if (m_waiters is null) return;
             foreach (Coroutine w in m_waiters.ToArray())
                 if (!w.m_done && w.m_waitFor == this && w.OwnerRuns) w.Step();
             m_waiters = null;

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Object, the base of everything the engine owns.
 // A destroyed object compares equal to null (==, Equals, and `if (obj)`), as in Unity.
 using System;
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -19,18 +18,18 @@ namespace UnityEngine
 
         public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive;
+        public override bool Equals(object other) => other is Object o ? this == o : other is null && !Alive;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static bool operator ==(Object x, Object y)
         {
-            bool xNull = (object)x == null || !x.Alive, yNull = (object)y == null || !y.Alive;
-            if ((object)x == null || (object)y == null) return xNull && yNull;
+            bool xNull = (object)x is null || !x.Alive, yNull = (object)y is null || !y.Alive;
+            if ((object)x is null || (object)y is null) return xNull && yNull;
             return ReferenceEquals(x, y);
         }
 
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => (object)o != null && o.Alive;
+        public static implicit operator bool(Object o) => (object)o is not null && o.Alive;
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false);
@@ -49,26 +48,19 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_dontDestroy = true;
+            if (go is not null) go.transform.root.gameObject.m_dontDestroy = true;
         }
 
+        /// <summary>The first enabled component of type T on an active scene object.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (T t in FindObjectsOfType<T>()) return t;
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var found = new List<T>();
             foreach (GameObject go in Runtime.objects)
             {
                 if (!go.Alive || go.m_asset || !go.activeInHierarchy) continue;
-                if (go is T g) found.Add(g);
                 foreach (Component c in go.m_components)
-                    if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled)) found.Add(t);
+                    if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled)) return t;
             }
-            return found.ToArray();
+            return null;
         }
     }
 }

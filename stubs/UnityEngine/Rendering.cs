@@ -18,23 +18,13 @@ namespace UnityEngine
         internal Sprite m_sprite;
         internal Color m_color = Color.white;
         internal Vector2 m_size = Vector2.one;
-        internal bool m_flipX, m_flipY;
 
         public Sprite sprite { get => m_sprite; set => m_sprite = value; }
         public Color color { get => m_color; set => m_color = value; }
         public Vector2 size { get => m_size; set => m_size = value; }
-        public bool flipX { get => m_flipX; set => m_flipX = value; }
-        public bool flipY { get => m_flipY; set => m_flipY = value; }
     }
 
-    public class Collider2D : Behaviour
-    {
-        internal bool m_isTrigger;
-        internal Vector2 m_offset;
-
-        public bool isTrigger { get => m_isTrigger; set => m_isTrigger = value; }
-        public Vector2 offset { get => m_offset; set => m_offset = value; }
-    }
+    public class Collider2D : Behaviour { }
 
     public sealed class BoxCollider2D : Collider2D
     {
@@ -45,14 +35,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         internal float m_orthographicSize = 5f;
-        internal bool m_orthographic = true;
-        internal Color m_backgroundColor = new Color(0.19f, 0.3f, 0.47f, 1f);
 
         public float orthographicSize { get => m_orthographicSize; set => m_orthographicSize = value; }
-        public bool orthographic { get => m_orthographic; set => m_orthographic = value; }
-        public Color backgroundColor { get => m_backgroundColor; set => m_backgroundColor = value; }
-
-        /// <summary>The first enabled camera on an active scene object (the stand-in has no tags).</summary>
-        public static Camera main => FindObjectOfType<Camera>();
     }
 }

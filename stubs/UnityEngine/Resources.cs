@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (path == null) return null;
+            if (path is null) return null;
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
                 foreach (string ext in textExtensions)
@@ -73,7 +73,7 @@ namespace UnityEngine
         private Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture is not null ? texture.name : "" };
 
         /// <summary>A blank placeholder sprite (used by Engine.BlankSprite).</summary>
         internal static Sprite Blank(string name) => Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
@@ -106,9 +106,7 @@ namespace UnityEngine
         public string url { get; }
         public string error { get; }
         public bool isDone => true;
-        public float progress => 1f;
         public byte[] bytes => m_bytes;
-        public string text => System.Text.Encoding.UTF8.GetString(m_bytes);
         public Texture2D texture { get; }
         public void Dispose() { }
     }

@@ -55,13 +55,13 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            if (type is null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
                 throw new ArgumentException("AddComponent: " + type + " is not a component type");
             if (type == typeof(RectTransform)) return MakeRect(go);
             if (typeof(Transform).IsAssignableFrom(type)) return go.m_transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+                foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
+                    if (t is not null && go.GetComponent(t) is null) AddComponent(go, t);
             Component c = CreateComponent(go, type);
             if (c is MonoBehaviour b && !go.m_asset)
             {
@@ -77,15 +77,15 @@ namespace UnityEngine
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             Component c;
             ConstructorInfo ctor = type.GetConstructor(all, null, Type.EmptyTypes, null);
-            if (ctor != null) c = (Component)ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, null, null);
+            if (ctor is not null) c = (Component)ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, null, null);
             else
             {
                 // No parameterless constructor (as MelsaVo.Number): create it bare and run the nearest base constructor.
                 c = (Component)RuntimeHelpers.GetUninitializedObject(type);
-                for (Type t = type.BaseType; t != null; t = t.BaseType)
+                for (Type t = type.BaseType; t is not null; t = t.BaseType)
                 {
                     ConstructorInfo bc = t.GetConstructor(all, null, Type.EmptyTypes, null);
-                    if (bc != null) { bc.Invoke(c, null); break; }
+                    if (bc is not null) { bc.Invoke(c, null); break; }
                 }
             }
             Attach(c, go);
@@ -102,7 +102,7 @@ namespace UnityEngine
             rt = new RectTransform { m_parent = old.m_parent, m_localPosition = old.m_localPosition, m_localRotation = old.m_localRotation, m_localScale = old.m_localScale };
             rt.m_children.AddRange(old.m_children);
             foreach (Transform c in rt.m_children) c.m_parent = rt;
-            if (old.m_parent != null) old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
+            if (old.m_parent is not null) old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
             rt.m_go = go;
             rt.m_seq = old.m_seq;
             go.m_components[go.m_components.IndexOf(old)] = rt;
@@ -113,7 +113,10 @@ namespace UnityEngine
 
         internal static void SetParent(Transform t, Transform parent, bool worldPositionStays, bool messages = true)
         {
-            for (Transform p = parent; p != null; p = p.m_parent)
+            if (parent is not null && parent.m_go is not null && !ReferenceEquals(parent.m_go.m_transform, parent)) parent = parent.m_go.m_transform; // replaced by a RectTransform
+            t = t.m_go.m_transform;
+            if (ReferenceEquals(t.m_parent, parent)) return;
+            for (Transform p = parent; p is not null; p = p.m_parent)
                 if (ReferenceEquals(p, t)) { Engine.Log("SetParent: cannot parent " + t.name + " under itself"); return; }
             GameObject go = t.m_go;
             bool wasOn = !go.m_asset && go.activeInHierarchy;
@@ -122,7 +125,7 @@ namespace UnityEngine
             GameObject oldRoot = t.root.m_go;
             t.m_parent?.m_children.Remove(t);
             t.m_parent = parent;
-            if (parent != null)
+            if (parent is not null)
             {
                 parent.m_children.Add(t);
                 SetAsset(go, parent.m_go.m_asset);
@@ -132,7 +135,7 @@ namespace UnityEngine
             {
                 t.position = pos;
                 t.rotation = rot;
-                t.m_localScale = parent == null ? scale : Vector3.Unscale(scale, parent.lossyScale);
+                t.m_localScale = parent is null ? scale : Vector3.Unscale(scale, parent.lossyScale);
             }
             bool nowOn = !go.m_asset && go.activeInHierarchy;
             if (messages && wasOn != nowOn && go.Alive && !Quiet(go))
@@ -206,19 +209,19 @@ namespace UnityEngine
             string key = args == 0 ? name : name + "(bool)";
             if (d.TryGetValue(key, out MethodInfo m)) return m;
             Type[] sig = args == 0 ? Type.EmptyTypes : new[] { typeof(bool) };
-            for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = type; m is null && t is not null && t != typeof(MonoBehaviour); t = t.BaseType)
                 m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, sig, null);
             return d[key] = m;
         }
 
-        internal static bool HasMethod(MonoBehaviour b, string name) => Method(b.GetType(), name, 0) != null;
+        internal static bool HasMethod(MonoBehaviour b, string name) => Method(b.GetType(), name, 0) is not null;
 
         /// <summary>Calls a message by reflection (any access, on the type and its bases); an exception is printed.
         /// A message that returns IEnumerator runs as a coroutine.</summary>
         internal static void Send(MonoBehaviour b, string name, params object[] args)
         {
             MethodInfo m = Method(b.GetType(), name, args.Length);
-            if (m == null) return;
+            if (m is null) return;
             try
             {
                 object r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args.Length == 0 ? null : args, null);
@@ -231,7 +234,7 @@ namespace UnityEngine
         {
             string[] stack = (e.StackTrace ?? "").Split('\n');
             string at = string.Join("\n", stack.Take(3).Select(s => s.TrimEnd()));
-            Engine.Log(e.GetType().FullName + ": " + e.Message + " (" + (where != null ? where.GetType().Name : "") + "." + what + ")" + (at.Length > 0 ? "\n" + at : ""));
+            Engine.Log(e.GetType().FullName + ": " + e.Message + " (" + (where is not null ? where.GetType().Name : "") + "." + what + ")" + (at.Length > 0 ? "\n" + at : ""));
         }
 
         static bool Live(MonoBehaviour b) => b.m_live && b.Alive && !b.m_go.m_asset;
@@ -252,9 +255,9 @@ namespace UnityEngine
 
         internal static void Destroy(Object obj)
         {
-            if ((object)obj == null || obj.m_destroyed) return;
+            if ((object)obj is null || obj.m_destroyed) return;
             GameObject go = obj as GameObject ?? (obj as Component)?.m_go;
-            if (go != null && go.m_asset && !building) { Engine.Log("Destroying assets is not permitted to avoid data loss: " + obj.name); return; }
+            if (go is not null && go.m_asset && !building) { Engine.Log("Destroying assets is not permitted to avoid data loss: " + obj.name); return; }
             if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
         }
 
@@ -326,7 +329,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("StartCoroutine: routine is null");
+            if (routine is null) throw new NullReferenceException("StartCoroutine: routine is null");
             if (!owner.Alive || owner.m_go.m_asset || !owner.m_go.activeInHierarchy)
             {
                 Engine.Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -389,15 +392,16 @@ namespace UnityEngine
 
         static bool Pointable(GameObject go)
         {
-            if ((object)go == null || !go.Alive || go.m_asset || !go.activeInHierarchy) return false;
+            if ((object)go is null || !go.Alive || go.m_asset || !go.activeInHierarchy) return false;
             foreach (Component c in go.m_components) if (c is Collider2D col && col.enabled) return true;
             return false;
         }
 
+        /// <summary>Mouse messages go to every behaviour of the object, enabled or not (as SendMessage does).</summary>
         static void SendMouse(GameObject go, string message)
         {
             foreach (Component c in go.m_components.ToArray())
-                if (c is MonoBehaviour b && Live(b)) Send(b, message);
+                if (c is MonoBehaviour b && b.m_awoken && b.Alive && go.activeInHierarchy) Send(b, message);
         }
 
         static void MouseMessages()
@@ -405,13 +409,13 @@ namespace UnityEngine
             GameObject over = Pointable(pointerOver) ? pointerOver : null;
             if (!ReferenceEquals(hovered, over))
             {
-                if (hovered != null && hovered.Alive) SendMouse(hovered, "OnMouseExit");
+                if (hovered is not null && hovered.Alive) SendMouse(hovered, "OnMouseExit");
                 hovered = over;
-                if (over != null) SendMouse(over, "OnMouseEnter");
+                if (over is not null) SendMouse(over, "OnMouseEnter");
             }
-            if (over != null && over.Alive) SendMouse(over, "OnMouseOver");
-            if (Input.GetMouseButtonDown(0) && over != null && over.Alive) { pressed = over; SendMouse(over, "OnMouseDown"); }
-            if (Input.GetMouseButtonUp(0) && pressed != null)
+            if (over is not null && over.Alive) SendMouse(over, "OnMouseOver");
+            if (Input.GetMouseButtonDown(0) && over is not null && over.Alive) { pressed = over; SendMouse(over, "OnMouseDown"); }
+            if (Input.GetMouseButtonUp(0) && pressed is not null)
             {
                 GameObject p = pressed;
                 pressed = null;
@@ -442,7 +446,7 @@ namespace UnityEngine
             GUI.LastLabel = null;
             SendAll("OnGUI", false);
             FlushDestroys();
-            if (pendingScene != null)
+            if (pendingScene is not null)
             {
                 string s = pendingScene;
                 pendingScene = null;
@@ -452,7 +456,7 @@ namespace UnityEngine
 
         internal static bool RequestLoad(string name)
         {
-            if (name == null || !scenes.ContainsKey(name))
+            if (name is null || !scenes.ContainsKey(name))
             {
                 Engine.Log("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
                 return false;
@@ -467,7 +471,7 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out Action build)) { RequestLoad(name); return; }
             FlushDestroys();
             foreach (GameObject root in objects.ToArray())
-                if (!root.m_destroyed && !root.m_asset && root.m_transform.m_parent == null && !root.m_dontDestroy) DestroyTree(root);
+                if (!root.m_destroyed && !root.m_asset && root.m_transform.m_parent is null && !root.m_dontDestroy) DestroyTree(root);
             Cleanup();
             activeScene = name;
             pendingAwake.Clear();
@@ -480,7 +484,7 @@ namespace UnityEngine
             pendingAwake.Clear();
             foreach (MonoBehaviour b in awake) AwakeAndEnable(b);
             FlushDestroys();
-            if (pendingOp != null) { pendingOp.m_done = true; pendingOp = null; }
+            if (pendingOp is not null) { pendingOp.m_done = true; pendingOp = null; }
         }
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             if (!Runtime.RequestLoad(sceneName)) return null;
-            if (Runtime.pendingOp != null) Runtime.pendingOp.m_done = true;
+            if (Runtime.pendingOp is not null) Runtime.pendingOp.m_done = true;
             return Runtime.pendingOp = new AsyncOperation();
         }
     }

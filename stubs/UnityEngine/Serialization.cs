@@ -30,7 +30,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
             if (typeof(Delegate).IsAssignableFrom(t)) return false;
             Type e = t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType() : IsList(t) ? t.GetGenericArguments()[0] : null;
-            if (e != null) return !e.IsArray && !IsList(e) && SerializableType(e);
+            if (e is not null) return !e.IsArray && !IsList(e) && SerializableType(e);
             return (IsEngine(t) && t.IsValueType) || IsSerializableClass(t);
         }
 
@@ -40,7 +40,7 @@ namespace UnityEngine
         {
             if (fieldCache.TryGetValue(type, out FieldInfo[] cached)) return cached;
             var list = new List<FieldInfo>();
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+            for (Type t = type; t is not null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
             {
                 if (core.Contains(t)) continue;
                 foreach (FieldInfo f in t.GetFields(Declared))
@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             if (t.IsValueType) return Activator.CreateInstance(t);
             ConstructorInfo c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            return c != null ? c.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t);
+            return c is not null ? c.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t);
         }
 
         /// <summary>The value a null serialized field of that type gets ("" / empty array / empty list / new event / new
@@ -78,7 +78,7 @@ namespace UnityEngine
             {
                 if (IsEngine(f.DeclaringType)) continue;
                 object v = f.GetValue(target);
-                if (v == null) { v = NewDefault(f.FieldType, depth); if (v != null) f.SetValue(target, v); }
+                if (v is null) { v = NewDefault(f.FieldType, depth); if (v is not null) f.SetValue(target, v); }
                 else if (depth < 10 && IsSerializableClass(f.FieldType))
                 {
                     FillNulls(v, depth + 1);
@@ -98,15 +98,15 @@ namespace UnityEngine
         {
             Object o = Instantiate(original, parent, false);
             Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
+            if (t is not null) { t.position = position; t.rotation = rotation; }
             return o;
         }
 
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
-            if ((object)original == null || !original.Alive) throw new ArgumentException("The Object you want to instantiate is null.");
+            if ((object)original is null || !original.Alive) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.m_go;
-            if (src == null)
+            if (src is null)
             {
                 var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
                 copy.name = original.name + "(Clone)";
@@ -121,8 +121,8 @@ namespace UnityEngine
                 if (p.Key is Behaviour b) ((Behaviour)p.Value).m_enabled = b.m_enabled;
             }
             Transform ct = clone.m_transform;
-            if (parent != null) Runtime.SetParent(ct, parent, false, false);
-            if (parent == null || worldPositionStays) { ct.position = src.m_transform.position; ct.rotation = src.m_transform.rotation; }
+            if (parent is not null) Runtime.SetParent(ct, parent, false, false);
+            if (parent is null || worldPositionStays) { ct.position = src.m_transform.position; ct.rotation = src.m_transform.rotation; }
             if (clone.m_inBuild && Runtime.building)
             {
                 foreach (MonoBehaviour b in clone.GetComponentsInChildren<MonoBehaviour>(true)) Runtime.pendingAwake.Add(b);
@@ -163,13 +163,13 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(src.GetType()))
             {
                 object v = f.GetValue(src);
-                f.SetValue(dst, v == null && IsEngine(f.DeclaringType) ? null : Copy(v, f.FieldType, ctx, depth));
+                f.SetValue(dst, v is null && IsEngine(f.DeclaringType) ? null : Copy(v, f.FieldType, ctx, depth));
             }
         }
 
         static object Copy(object v, Type declared, Ctx ctx, int depth)
         {
-            if (v == null) return NewDefault(declared, depth);
+            if (v is null) return NewDefault(declared, depth);
             Type t = v.GetType();
             if (v is Object o) return ctx.Map(o);
             if (t.IsPrimitive || t.IsEnum || v is string || depth > 20) return v;
@@ -227,7 +227,7 @@ namespace UnityEngine
                 Object m = ctx.Map(o);
                 return ReferenceEquals(m, o) ? d : Delegate.CreateDelegate(d.GetType(), m, d.Method);
             }
-            if (target == null || !target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) return d;
+            if (target is null || !target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) return d;
             FieldInfo[] fields = target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             bool any = false;
             foreach (FieldInfo f in fields) if (f.GetValue(target) is Object fo && ctx.map.ContainsKey(fo)) any = true;

@@ -8,10 +8,8 @@ namespace TMPro
     public abstract class TMP_Text : Graphic
     {
         internal string m_text = "";
-        internal float m_fontSize = 36f;
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
 
         public void SetText(string sourceText) => text = sourceText;
     }

@@ -9,27 +9,19 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         internal Color m_Color = Color.white;
-        internal bool m_RaycastTarget = true;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => Runtime.MakeRect(gameObject);
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         internal Sprite m_Sprite;
         internal float m_FillAmount = 1f;
-        internal Type m_Type;
-        internal bool m_PreserveAspect;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         /// <summary>Kept within 0..1.</summary>
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public Type type { get => m_Type; set => m_Type = value; }
-        public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
     }
 
     public class Text : Graphic
@@ -42,11 +34,8 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         internal bool m_Interactable = true;
-        internal Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
     }
 
     public class Button : Selectable
