@@ -27,7 +27,6 @@ namespace MelsaVo.Tests
 
         private void Start(int seen = 3)
         {
-            Engine.Log = s => File.AppendAllText("/tmp/gplog.txt", s + "\n");
             Engine.LoadScene("Loader");
             Engine.RunFrames(2);
             for (int id = 1; id <= 2; id++)
