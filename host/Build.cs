@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -85,6 +86,33 @@ namespace MelsaVo.Host
         public static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+    
+        /// <summary>
+        /// A scene's dialogs: the controller with its background, text and Skip button, and its pages.
+        /// </summary>
+        public static DialogsController Dialogs(params DialogPage[] pages)
+        {
+            DialogsController dialogs = Add<DialogsController>("Dialogs");
+            dialogs.Animator = dialogs.gameObject.AddComponent<Animator>();
+            dialogs.BackgroundImage = Image("Background", dialogs.gameObject, null, false);
+            dialogs.DialogText = Text("Text", dialogs.BackgroundImage.gameObject);
+            dialogs.SkipButtonObject = Button("Skip", dialogs.BackgroundImage.gameObject, "button_skip", dialogs.SkipDialog).gameObject;
+            dialogs.DialogPages.AddRange(pages);
+            return dialogs;
+        }
+
+        /// <summary>
+        /// An autoplay dialog page of an open level, one step a text; the first step shows the character.
+        /// </summary>
+        public static DialogPage Dialog(int id, int world, int level, int autoClickTime, params string[] texts)
+        {
+            DialogPage page = new DialogPage { Id = id, Key = "dialog_" + id, World = world, Level = level, Autoplay = true, LevelToAvailableState = LevelStates.IsOpen, EndDialogEvent = new UnityEvent(), Steps = new List<DialogStep>() };
+            foreach (string text in texts)
+            {
+                page.Steps.Add(new DialogStep { LockClickTime = 1, AutoClickTime = autoClickTime, StepColor = Color.white, AvailableSkipButton = true, TextKey = text, StepBackgroundSprite = Engine.BlankSprite("dialog_back"), Animation = page.Steps.Count == 0 ? DialogAnimations.Character1Show : DialogAnimations.Blank });
+            }
+            return page;
         }
     }
 }

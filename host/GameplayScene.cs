@@ -167,13 +167,7 @@ namespace MelsaVo.Host
             Button("Cross", gc.ModeChangerObject, "button_cross", () => gc.EnableCrossMode(true));
 
             // Dialogs 1 and 2 at the start of World 1 levels 1 and 2; their end starts the tutorial.
-            DialogsController dialogs = Add<DialogsController>("Dialogs");
-            dialogs.Animator = dialogs.gameObject.AddComponent<Animator>();
-            dialogs.BackgroundImage = Image("Background", dialogs.gameObject, null, false);
-            dialogs.DialogText = Text("Text", dialogs.BackgroundImage.gameObject);
-            dialogs.SkipButtonObject = Button("Skip", dialogs.BackgroundImage.gameObject, "button_skip", dialogs.SkipDialog).gameObject;
-            dialogs.DialogPages.Add(GameplayDialog(1, 1, "dialog_gameplay_1_1", "dialog_gameplay_1_2"));
-            dialogs.DialogPages.Add(GameplayDialog(2, 2, "dialog_gameplay_2_1"));
+            DialogsController dialogs = Dialogs(Dialog(1, 1, 1, 10, "dialog_gameplay_1_1", "dialog_gameplay_1_2"), Dialog(2, 1, 2, 10, "dialog_gameplay_2_1"));
             TutorialController tutorial = Add<TutorialController>("Tutorial");
             dialogs.ClosingDialogEvent.AddListener(tutorial.Initialize);
 
@@ -226,16 +220,6 @@ namespace MelsaVo.Host
                 step.AddListener(action);
             }
             return step;
-        }
-
-        private static DialogPage GameplayDialog(int id, int level, params string[] texts)
-        {
-            DialogPage page = new DialogPage { Id = id, Key = "gameplay_" + id, World = 1, Level = level, Autoplay = true, LevelToAvailableState = LevelStates.IsOpen, EndDialogEvent = new UnityEvent(), Steps = new List<DialogStep>() };
-            foreach (string text in texts)
-            {
-                page.Steps.Add(new DialogStep { LockClickTime = 1, AutoClickTime = 10, StepColor = Color.white, AvailableSkipButton = true, TextKey = text, StepBackgroundSprite = Engine.BlankSprite("dialog_back"), Animation = page.Steps.Count == 0 ? DialogAnimations.Character1Show : DialogAnimations.Blank });
-            }
-            return page;
         }
     }
 }

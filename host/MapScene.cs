@@ -173,13 +173,7 @@ namespace MelsaVo.Host
             Button("OK", map.NoCurrencyWindow.gameObject, "button_ok", () => map.NoCurrencyWindow.SetActive(false));
 
             // Dialogs 3 and 4: on the first visit, and when world 2 opens.
-            DialogsController dialogs = Add<DialogsController>("Dialogs");
-            dialogs.Animator = dialogs.gameObject.AddComponent<Animator>();
-            dialogs.BackgroundImage = Image("Background", dialogs.gameObject, null, false);
-            dialogs.DialogText = Text("Text", dialogs.BackgroundImage.gameObject);
-            dialogs.SkipButtonObject = Button("Skip", dialogs.BackgroundImage.gameObject, "button_skip", dialogs.SkipDialog).gameObject;
-            dialogs.DialogPages.Add(MapDialog(3, 1, "dialog_map_1_1", "dialog_map_1_2"));
-            dialogs.DialogPages.Add(MapDialog(4, 2, "dialog_map_2_1"));
+            Dialogs(Dialog(3, 1, 1, 60, "dialog_map_1_1", "dialog_map_1_2"), Dialog(4, 2, 1, 60, "dialog_map_2_1"));
 
             for (int w = 1; w <= 2; w++)
             {
@@ -211,16 +205,6 @@ namespace MelsaVo.Host
             ButtonState state = Button(name, parent, key, onClick).gameObject.AddComponent<ButtonState>();
             state.Button = state.GetComponent<Button>();
             return state;
-        }
-
-        private static DialogPage MapDialog(int id, int world, params string[] texts)
-        {
-            DialogPage page = new DialogPage { Id = id, Key = "map_" + id, World = world, Level = 1, Autoplay = true, LevelToAvailableState = LevelStates.IsOpen, EndDialogEvent = new UnityEvent(), Steps = new List<DialogStep>() };
-            foreach (string text in texts)
-            {
-                page.Steps.Add(new DialogStep { LockClickTime = 1, AutoClickTime = 60, StepColor = Color.white, AvailableSkipButton = true, TextKey = text, StepBackgroundSprite = Engine.BlankSprite("dialog_back") });
-            }
-            return page;
         }
     }
 
