@@ -160,6 +160,24 @@ namespace MelsaVo.Tests
         }
 
         [Fact]
+        public void PauseWindowLocksTheClicksOfADialogThatShows()
+        {
+            Start();
+            Press("Menu Window/Play");
+            Engine.RunSeconds(1.1f);
+            Assert.True(DialogsController.Instance.IsClickAvailable);
+
+            Engine.SetFocus(false);
+            Engine.RunFrame();
+            Assert.False(DialogsController.Instance.IsClickAvailable);
+
+            Press("Pause Window(Clone)/Continue");
+            Engine.RunSeconds(0.2f);
+            Assert.True(DialogsController.Instance.IsClickAvailable);
+            Assert.NotNull(DialogsController.Instance.CurrentPage);
+        }
+
+        [Fact]
         public void CheatsStayOnlyWithTheCheatsFile()
         {
             Start();
