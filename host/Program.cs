@@ -28,7 +28,7 @@ namespace MelsaVo.Host
             Engine.RunFrame();
 
             string line;
-            while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+            while ((line = Console.ReadLine()) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;

@@ -13,20 +13,19 @@ namespace UnityEngine
         /// <summary>Where Debug.Log and the exceptions thrown by messages are printed (default Console.WriteLine).</summary>
         public static Action<string> Log { get; set; } = Console.WriteLine;
 
-        /// <summary>Length of a frame in seconds (Time.deltaTime while timeScale is 1); 1/60 by default.</summary>
+        /// <summary>Length of a frame in seconds (Time.deltaTime); 1/60 by default.</summary>
         public static float FrameStep { get => frameStep; set => frameStep = value > 0 ? value : throw new ArgumentOutOfRangeException(nameof(value)); }
 
         /// <summary>A clean engine: every object, asset, scene, coroutine, timer and pending load is forgotten (objects
         /// compare equal to null afterwards, with no messages), input released, time 0, FrameStep 1/60, no pointer,
-        /// no GUI label or cursor, timeScale 1, Random reseeded, Screen 1920x1080, systemLanguage English. The
+        /// no GUI label or cursor, Random reseeded, Screen 1920x1080, systemLanguage English. The
         /// Application paths and product name stay as set; static fields of the game are not the engine's business.</summary>
         public static void Reset()
         {
             Runtime.Reset();
             frameStep = 1f / 60f;
             Time.s_frame = 0;
-            Time.s_time = Time.s_unscaled = 0;
-            Time.timeScale = 1f;
+            Time.s_time = 0;
             Input.Reset();
             GUI.LastLabel = null;
             Cursor.Reset();
@@ -34,7 +33,6 @@ namespace UnityEngine
             Screen.width = 1920;
             Screen.height = 1080;
             Application.systemLanguage = SystemLanguage.English;
-            Application.QuitRequested = false;
         }
 
         /// <summary>Registers the builder of a scene: it creates the scene's objects when the scene loads.</summary>

@@ -10,12 +10,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = "";
         public static string productName { get; set; } = "";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static bool isPlaying => true;
-
-        /// <summary>True once the game asked to quit; the host stops then.</summary>
-        public static bool QuitRequested { get; set; }
-
-        public static void Quit() { QuitRequested = true; Engine.Log("Application.Quit"); }
     }
 
     public static class Screen
@@ -27,24 +21,16 @@ namespace UnityEngine
     /// <summary>Time passes only as the host runs frames: each frame is Engine.FrameStep seconds long.</summary>
     public static class Time
     {
-        internal static double s_time, s_unscaled;
+        internal static double s_time;
         internal static long s_frame;
 
-        public static float timeScale { get; set; } = 1f;
-        public static float deltaTime => Engine.FrameStep * timeScale;
-        public static float unscaledDeltaTime => Engine.FrameStep;
+        public static float deltaTime => Engine.FrameStep;
         public static float time => (float)s_time;
-        public static float unscaledTime => (float)s_unscaled;
-        public static int frameCount => (int)s_frame;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
-        public static void LogError(object message) => Log(message);
-        public static void LogException(Exception exception) => Log(exception);
     }
 
     /// <summary>Random numbers; Engine.Reset seeds them with a fixed seed so runs repeat.</summary>

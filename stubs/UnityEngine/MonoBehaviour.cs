@@ -17,10 +17,6 @@ namespace UnityEngine
 
         /// <summary>Calls the method of that name (any access, no parameters) after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Runtime.invokes.Add(new Runtime.InvokeTimer { owner = this, method = methodName, at = Time.s_time + time, frame = Time.s_frame });
-        public void CancelInvoke() => Runtime.invokes.RemoveAll(t => t.owner == (object)this);
-        public void CancelInvoke(string methodName) => Runtime.invokes.RemoveAll(t => t.owner == (object)this && t.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -40,7 +36,7 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    /// <summary>Counts the host's unscaled time (the same clock as game time while timeScale is 1).</summary>
+    /// <summary>Counts the host's time: the game's clock, since nothing scales it.</summary>
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float m_seconds;
@@ -50,8 +46,8 @@ namespace UnityEngine
         {
             get
             {
-                if (m_until < 0) m_until = Time.s_unscaled + m_seconds;
-                if (Time.s_unscaled + 1e-5 < m_until) return true;
+                if (m_until < 0) m_until = Time.s_time + m_seconds;
+                if (Time.s_time + 1e-5 < m_until) return true;
                 m_until = -1;
                 return false;
             }
@@ -63,13 +59,6 @@ namespace UnityEngine
         readonly Func<bool> m_predicate;
         public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
         public override bool keepWaiting => m_predicate();
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => !m_predicate();
     }
 
     /// <summary>A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.</summary>

@@ -50,17 +50,5 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go is not null) go.transform.root.gameObject.m_dontDestroy = true;
         }
-
-        /// <summary>The first enabled component of type T on an active scene object.</summary>
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Runtime.objects)
-            {
-                if (!go.Alive || go.m_asset || !go.activeInHierarchy) continue;
-                foreach (Component c in go.m_components)
-                    if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled)) return t;
-            }
-            return null;
-        }
     }
 }

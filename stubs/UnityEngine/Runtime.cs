@@ -433,7 +433,6 @@ namespace UnityEngine
         {
             Time.s_frame++;
             Time.s_time += Time.deltaTime;
-            Time.s_unscaled += Engine.FrameStep;
             RunStarts();
             SendAll("FixedUpdate", true);
             Input.NextFrame();
