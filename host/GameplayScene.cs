@@ -11,7 +11,7 @@ namespace MelsaVo.Host
         /// <summary>
         /// The Gameplay scene: the grid that GameplayController fills from the level (cells, clues, clue panels,
         /// borders), the GUI (colours, hints, mistakes, coins, menu), the mode buttons, the windows, the dialogs
-        /// of World 1 levels 1 and 2 and the tutorial of those levels.
+        /// of World 1 levels 1 and 2 and the tutorial of World 1 levels 1, 2 and 6.
         /// </summary>
         public static void BuildGameplay()
         {
@@ -171,10 +171,11 @@ namespace MelsaVo.Host
             TutorialController tutorial = Add<TutorialController>("Tutorial");
             dialogs.ClosingDialogEvent.AddListener(tutorial.Initialize);
 
-            // Tutorial pages 1 (paint a row, cross a column, then the rest) and 2 (the second hint, which moves it on).
+            // Tutorial pages 1 (paint a row, cross a column, then the rest), 2 (the second hint, which moves it on)
+            // and 6 (the first minigame is open on the map).
             UnityAction next = () => tutorial.CurrentPage.NextStep();
-            GameObject[] panels = new GameObject[5];
-            for (int i = 0; i < 5; i++)
+            GameObject[] panels = new GameObject[6];
+            for (int i = 0; i < 6; i++)
             {
                 GameObject panel = panels[i] = Image("Panel " + (i + 1), tutorial.gameObject, "tutorial_panel", false).gameObject;
                 Label("Text", panel, "tutorial_" + (i + 1));
@@ -190,6 +191,8 @@ namespace MelsaVo.Host
             tutorial.TutorialPages.Add(new TutorialPage { Id = 2, World = 1, Level = 2, Steps = new List<UnityEvent> {
                 GameplayStep(() => panels[3].SetActive(true)),
                 GameplayStep(() => panels[3].SetActive(false), () => panels[4].SetActive(true)) } });
+            tutorial.TutorialPages.Add(new TutorialPage { Id = 6, World = 1, Level = 6, Steps = new List<UnityEvent> {
+                GameplayStep(() => panels[5].SetActive(true)) } });
         }
 
         /// <summary>

@@ -10,19 +10,20 @@ using UnityEngine.UI;
 namespace MelsaVo.Host
 {
     /// <summary>
-    /// The host: does Unity's part. Builds the Loader scene, runs frames and reads commands from stdin, one a line.
+    /// The host: does Unity's part. Takes the screen's width and height as optional arguments, builds the Loader
+    /// scene, runs frames and reads commands from stdin, one a line.
     /// </summary>
     public static class Program
     {
-        public static int Main()
+        public static int Main(string[] args)
         {
             Application.dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
             string save = Environment.GetEnvironmentVariable("MELSAVO_SAVE_DIR");
             Application.persistentDataPath = string.IsNullOrEmpty(save) ? Path.Combine(Application.dataPath, "save") : save;
             Directory.CreateDirectory(Application.persistentDataPath);
             Application.productName = "MelsaVo";
-            Screen.width = 1920;
-            Screen.height = 1080;
+            Screen.width = args.Length > 1 ? int.Parse(args[0]) : 1920;
+            Screen.height = args.Length > 1 ? int.Parse(args[1]) : 1080;
             SceneBuilders.RegisterAll();
             Engine.LoadScene("Loader");
             Engine.RunFrame();
@@ -165,6 +166,9 @@ namespace MelsaVo.Host
                     break;
                 case Button b:
                     if (!b.interactable) sb.Append(" interactable=false");
+                    break;
+                case Camera cam:
+                    sb.Append(" size=").Append(cam.orthographicSize.ToString("0.###", CultureInfo.InvariantCulture));
                     break;
             }
         }

@@ -40,10 +40,15 @@ namespace MelsaVo
         }
 
         /// <summary>
-        /// Makes this colour the current one: the cells take it, and only its clue numbers show.
+        /// Makes this colour the current one, unless it is done: the cells take it, and only its clue numbers show.
         /// </summary>
         public void EnableColor()
         {
+            if (IsDone)
+            {
+                return;
+            }
+
             GameplayController controller = GameplayController.Instance;
 
             controller.CurrentColor = MyColor;
