@@ -29,7 +29,7 @@ namespace MelsaVo
 
             level.IsOpen = true;
             level.IsPassed = passed;
-            level.StarsCount = System.Math.Max(level.StarsCount, stars);
+            level.StarsCount = Mathf.Max(level.StarsCount, stars);
         }
     }
 }

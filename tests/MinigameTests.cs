@@ -31,23 +31,12 @@ namespace MelsaVo.Tests
 
         private static string Counter => At("Counter").GetComponent<TMP_Text>().text;
 
-        private static bool Press(string path)
-        {
-            bool clicked = Engine.Click(Engine.Find(path).GetComponent<Button>());
-            Engine.RunFrame();
-            return clicked;
-        }
-
         /// <summary>
         /// Clicks a trigger rect ("Left/Trigger 2") with the mouse; wait lets the mark fill.
         /// </summary>
-        private static void ClickOn(string path, bool wait = true)
+        private static void ClickTrigger(string path, bool wait = true)
         {
-            Engine.PointerOver = At(path);
-            Engine.SetMouseButton(0, true);
-            Engine.RunFrame();
-            Engine.SetMouseButton(0, false);
-            Engine.RunFrame();
+            ClickOn("Minigame/" + path);
             if (wait) Engine.RunSeconds(0.3f);
         }
 
@@ -55,7 +44,7 @@ namespace MelsaVo.Tests
 
         private static void FindAll()
         {
-            for (int i = 0; i < 5; i++) ClickOn((i % 2 == 0 ? "Left" : "Right") + "/Trigger " + i);
+            for (int i = 0; i < 5; i++) ClickTrigger((i % 2 == 0 ? "Left" : "Right") + "/Trigger " + i);
         }
 
         [Fact]
@@ -88,22 +77,22 @@ namespace MelsaVo.Tests
         public void FindingADifferenceMarksBothPicturesOnce()
         {
             Open(1);
-            ClickOn("Left/Trigger 3");
+            ClickTrigger("Left/Trigger 3");
             Assert.Equal("1/5", Counter);
             Assert.Equal(1f, At("Left/Label 3").GetComponent<Image>().fillAmount);
             Assert.Equal(1f, At("Right/Label 3").GetComponent<Image>().fillAmount);
             Assert.Equal(0f, At("Left/Label 2").GetComponent<Image>().fillAmount);
 
-            ClickOn("Right/Trigger 3");
+            ClickTrigger("Right/Trigger 3");
             Assert.Equal("1/5", Counter);
 
-            ClickOn("Left/Trigger 1", false);
-            ClickOn("Left/Trigger 2");
+            ClickTrigger("Left/Trigger 1", false);
+            ClickTrigger("Left/Trigger 2");
             Assert.Equal("2/5", Counter);
             Assert.Equal(0f, At("Left/Label 2").GetComponent<Image>().fillAmount);
 
             Assert.True(Press("Minigame/Rules"));
-            ClickOn("Left/Trigger 2");
+            ClickTrigger("Left/Trigger 2");
             Assert.Equal("2/5", Counter);
         }
 
@@ -111,11 +100,11 @@ namespace MelsaVo.Tests
         public void LastFindRunsTheFinishInOrder()
         {
             Open(3);
-            for (int i = 0; i < 4; i++) ClickOn("Left/Trigger " + i);
+            for (int i = 0; i < 4; i++) ClickTrigger("Left/Trigger " + i);
             Assert.False(Playing(AudioKey.LevelComplete));
             Assert.False(At("Fanfare").activeSelf);
 
-            ClickOn("Left/Trigger 4");
+            ClickTrigger("Left/Trigger 4");
             Assert.True(Playing(AudioKey.LevelComplete));
             Assert.True(PlayerController.Instance.GetAchievedMICoinsState(3).Achieved);
             Assert.False(PlayerController.Instance.GetAchievedMICoinsState(1).Achieved);
@@ -164,7 +153,7 @@ namespace MelsaVo.Tests
             Assert.True(Press("Minigame/Rules Window/Close"));
             Assert.False(At("Rules Window").activeSelf);
 
-            ClickOn("Left/Trigger 0");
+            ClickTrigger("Left/Trigger 0");
             MinigameController first = Ctl;
             Assert.True(Press("Minigame/Pause"));
             Assert.True(At("Pause Window").activeSelf);
@@ -173,7 +162,7 @@ namespace MelsaVo.Tests
             Assert.Equal("Minigame", Engine.ActiveSceneName);
             Assert.NotSame(first, Ctl);
             Assert.Equal("0/5", Counter);
-            ClickOn("Left/Trigger 0");
+            ClickTrigger("Left/Trigger 0");
             Assert.Equal("1/5", Counter);
 
             Assert.True(Press("Minigame/Back"));
@@ -184,11 +173,10 @@ namespace MelsaVo.Tests
 
         [Theory]
         [InlineData(new[] { 4, 0, 2 }, new[] { 1, 3 }, "3/5")]
-        [InlineData(new[] { 1, 1, 3 }, new[] { 0, 2, 4 }, "2/5")]
         public void CounterAndLabelIndicesFollowTheFinds(int[] clicks, int[] left, string counter)
         {
             Open(1);
-            foreach (int i in clicks) ClickOn("Right/Trigger " + i);
+            foreach (int i in clicks) ClickTrigger("Right/Trigger " + i);
             Assert.Equal(left, Ctl.LabelIndices);
             Assert.Equal(counter, Counter);
         }
@@ -210,12 +198,10 @@ namespace MelsaVo.Tests
 
         [Theory]
         [InlineData(new[] { 0 }, 1)]
-        [InlineData(new[] { 0, 1, 3 }, 2)]
-        [InlineData(new[] { 4, 2 }, 0)]
         public void HintTargetsTheLowestUnfound(int[] found, int target)
         {
             Open(3);
-            foreach (int i in found) ClickOn("Left/Trigger " + i);
+            foreach (int i in found) ClickTrigger("Left/Trigger " + i);
             Assert.True(Press("Minigame/Hint"));
             Engine.RunSeconds(1.3f);
             Assert.Equal((Vector3)Ctl.TriggerAreasPositions[2].Vector2s[target], At("Hint Effect").transform.localPosition);

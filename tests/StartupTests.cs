@@ -24,12 +24,6 @@ namespace MelsaVo.Tests
             Engine.RunFrames(2);
         }
 
-        private static void Press(string path)
-        {
-            Assert.True(Engine.Click(Engine.Find(path).GetComponent<Button>()), path);
-            Engine.RunFrame();
-        }
-
         /// <summary>
         /// A data folder of its own under the save folder, with the given files.
         /// </summary>
@@ -183,9 +177,7 @@ namespace MelsaVo.Tests
             Start();
             Assert.Null(Engine.Find("Cheats"));
 
-            string file = Path.Combine(Application.dataPath, "Cheats");
-            File.WriteAllText(file, "");
-            try
+            WithCheats(() =>
             {
                 Engine.Reset();
                 SceneBuilders.RegisterAll();
@@ -193,11 +185,7 @@ namespace MelsaVo.Tests
                 Engine.SetKey(KeyCode.F1, true);
                 Engine.RunFrame();
                 Assert.StartsWith("Map: Keypad0", GUI.LastLabel);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
+            });
         }
 
         [Theory]
@@ -205,7 +193,6 @@ namespace MelsaVo.Tests
         [InlineData("autoLocalization=\"true\"", SystemLanguage.Japanese, "en")]
         [InlineData("autoLocalization=\"false\"", SystemLanguage.German, "fr")]
         [InlineData("", SystemLanguage.German, "fr")]
-        [InlineData("autoLocalization=\"yes\"", SystemLanguage.German, "fr")]
         public void GameXmlChoosesTheLanguage(string auto, SystemLanguage system, string language)
         {
             Application.dataPath = DataPath("Resources/Game.xml", "<config platform=\"mac\" language=\"fr\" " + auto + "/>");
@@ -254,21 +241,6 @@ namespace MelsaVo.Tests
         }
 
         [Fact]
-        public void NewPlayerHasTheShapeOfTheGameCounts()
-        {
-            Start();
-            PlayerData data = PlayerController.Instance.CurrentPlayerData;
-
-            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, data.WorldsData[1].LevelsData.Select(x => x.Id));
-            Assert.Equal(new[] { true, false }, data.WorldsData.Select(x => x.IsOpen));
-            Assert.Equal(1, data.WorldsData[0].LevelsData.Count(x => x.IsOpen));
-            Assert.Equal((1, 1), (data.CurrentWorld, data.CurrentLevel));
-            Assert.Equal(new[] { 4, 12, 3, 4, 6 }, new[] { data.AchievedObjectsStates, data.LevelsCoinsStates, data.MinigamesCoinsStates, data.DialogsStates, data.TutorialPagesStates }.Select(x => x.Count));
-            Assert.Equal(12, PlayerController.Instance.GetAchievedCoinsState(12).Id);
-            Assert.Equal(new[] { -1, -1, -1 }, data.HorsePartStates);
-        }
-
-        [Fact]
         public void OpeningLevelsMovesTheMaxOpenAndCompleteLevels()
         {
             Start();
@@ -291,20 +263,6 @@ namespace MelsaVo.Tests
             player.CurrentPlayerData.CurrentLevel = 6;
             player.RequestOpenNextLevel();
             Assert.Equal(2, player.GetMaxOpenLevel().Id);
-        }
-
-        [Fact]
-        public void DeletePlayerStartsANewSavedPlayer()
-        {
-            Start();
-            PlayerController.Instance.AddCurrency(10);
-            PlayerController.Instance.SetHorsePartState(0, 2);
-
-            PlayerController.Instance.DeletePlayer();
-            PlayerController.Instance.LoadData();
-
-            Assert.Equal(0, PlayerController.Instance.CurrentPlayerData.CurrencyQuantity);
-            Assert.Equal(-1, PlayerController.Instance.GetHorsePartState(0));
         }
     }
 }

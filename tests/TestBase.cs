@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using MelsaVo.Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine is static state, as Unity's is: tests run one at a time.
@@ -34,6 +35,64 @@ namespace MelsaVo.Tests
         {
             Engine.Reset();
             try { Directory.Delete(SaveDir, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// Clicks the UI button at path, then runs a frame; false when the button could not be clicked.
+        /// </summary>
+        protected static bool Press(string path)
+        {
+            bool clicked = Engine.Click(Engine.Find(path).GetComponent<Button>());
+            Engine.RunFrame();
+            return clicked;
+        }
+
+        /// <summary>
+        /// Presses and releases a mouse button wherever the pointer is, a frame each.
+        /// </summary>
+        protected static void MouseClick(int button = 0)
+        {
+            Engine.SetMouseButton(button, true);
+            Engine.RunFrame();
+            Engine.SetMouseButton(button, false);
+            Engine.RunFrame();
+        }
+
+        /// <summary>
+        /// Puts the pointer over the object at path and clicks the left button there.
+        /// </summary>
+        protected static void ClickOn(string path)
+        {
+            Engine.PointerOver = Engine.Find(path);
+            MouseClick();
+        }
+
+        /// <summary>
+        /// Presses and releases a key, then lets a scene that it loads start.
+        /// </summary>
+        protected static void Key(KeyCode key)
+        {
+            Engine.SetKey(key, true);
+            Engine.RunFrame();
+            Engine.SetKey(key, false);
+            Engine.RunFrames(2);
+        }
+
+        /// <summary>
+        /// Runs test with a Cheats file beside the program, as the game keeps its cheats.
+        /// </summary>
+        protected static void WithCheats(Action test)
+        {
+            string file = Path.Combine(Application.dataPath, "Cheats");
+            File.WriteAllText(file, "");
+            try
+            {
+                test();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
