@@ -8,22 +8,19 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        static float frameStep = 1f / 60f;
+        /// <summary>Where Debug.Log and the exceptions thrown by messages are printed.</summary>
+        public static Action<string> Log { get; } = Console.WriteLine;
 
-        /// <summary>Where Debug.Log and the exceptions thrown by messages are printed (default Console.WriteLine).</summary>
-        public static Action<string> Log { get; set; } = Console.WriteLine;
-
-        /// <summary>Length of a frame in seconds (Time.deltaTime); 1/60 by default.</summary>
-        public static float FrameStep { get => frameStep; set => frameStep = value > 0 ? value : throw new ArgumentOutOfRangeException(nameof(value)); }
+        /// <summary>Length of a frame in seconds (Time.deltaTime).</summary>
+        internal const float FrameStep = 1f / 60f;
 
         /// <summary>A clean engine: every object, asset, scene, coroutine, timer and pending load is forgotten (objects
-        /// compare equal to null afterwards, with no messages), input released, time 0, FrameStep 1/60, no pointer,
+        /// compare equal to null afterwards, with no messages), input released, time 0, no pointer,
         /// no GUI label or cursor, Random reseeded, Screen 1920x1080, systemLanguage English. The
         /// Application paths and product name stay as set; static fields of the game are not the engine's business.</summary>
         public static void Reset()
         {
             Runtime.Reset();
-            frameStep = 1f / 60f;
             Time.s_frame = 0;
             Time.s_time = 0;
             Input.Reset();
@@ -68,11 +65,11 @@ namespace UnityEngine
         }
 
         /// <summary>Runs ceil(seconds / FrameStep) frames.</summary>
-        public static void RunSeconds(float seconds) => RunFrames((int)Math.Ceiling(seconds / (double)frameStep - 1e-4));
+        public static void RunSeconds(float seconds) => RunFrames((int)Math.Ceiling(seconds / (double)FrameStep - 1e-4));
 
         /// <summary>The object the pointer is over (null: none). It gets mouse messages if it is active and has an
         /// enabled Collider2D.</summary>
-        public static GameObject PointerOver { get => Runtime.pointerOver; set => Runtime.pointerOver = value; }
+        public static GameObject PointerOver { set => Runtime.pointerOver = value; }
 
         /// <summary>Holds a mouse button (0 left, 1 right, 2 middle) down or releases it, from the next frame on.</summary>
         public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);

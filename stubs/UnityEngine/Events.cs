@@ -13,15 +13,12 @@ namespace UnityEngine.Events
         internal List<Delegate> m_listeners = new List<Delegate>();
 
         internal void Add(Delegate d) { if (d is not null) m_listeners.Add(d); }
-        internal void Remove(Delegate d) { int i = m_listeners.LastIndexOf(d); if (i >= 0) m_listeners.RemoveAt(i); }
-        public void RemoveAllListeners() => m_listeners.Clear();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (Delegate d in m_listeners.ToArray()) ((UnityAction)d)(); }
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static long s_frame;
 
         public static float deltaTime => Engine.FrameStep;
-        public static float time => (float)s_time;
     }
 
     public static class Debug
@@ -40,7 +39,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -59,22 +57,14 @@ namespace UnityEngine
         /// <summary>The text of the last label drawn in this frame's OnGUI (null when none).</summary>
         public static string LastLabel { get; internal set; }
 
-        public static void Label(Rect position, string text) => LastLabel = text;
         public static void Label(Rect position, string text, GUIStyle style) => LastLabel = text;
     }
 
     [Serializable]
-    public sealed class GUIStyle
-    {
-        public int fontSize;
-        public bool wordWrap;
-    }
+    public sealed class GUIStyle { }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        Czech, Dutch, English, French, German, Italian, Japanese, Portuguese, Russian, Spanish
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Runtime.coroutines) if (c.m_owner == (object)this && c.m_root == routine) c.Stop(); }
-        public void StopCoroutine(Coroutine routine) { if (routine is not null && routine.m_owner == (object)this) routine.Stop(); }
         public void StopAllCoroutines() => Runtime.StopCoroutines(this);
 
         /// <summary>Calls the method of that name (any access, no parameters) after time seconds of game time.</summary>

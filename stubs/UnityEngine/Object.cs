@@ -16,7 +16,6 @@ namespace UnityEngine
         internal virtual void SetName(string value) => m_name = value;
         internal virtual bool Alive => !m_destroyed;
 
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && !Alive;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -31,15 +30,8 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) => !(x == y);
         public static implicit operator bool(Object o) => (object)o is not null && o.Alive;
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, position, rotation, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, position, rotation, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, position, rotation, null);
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
 
         /// <summary>Destroys the object at the end of the frame (a GameObject with its children).</summary>
         public static void Destroy(Object obj) => Runtime.Destroy(obj);

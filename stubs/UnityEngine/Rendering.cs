@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         internal Sprite m_sprite;
         internal Color m_color = Color.white;
-        internal Vector2 m_size = Vector2.one;
+        internal Vector2 m_size = new Vector2(1, 1);
 
         public Sprite sprite { get => m_sprite; set => m_sprite = value; }
         public Color color { get => m_color; set => m_color = value; }
@@ -28,7 +28,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        internal Vector2 m_size = Vector2.one;
+        internal Vector2 m_size = new Vector2(1, 1);
         public Vector2 size { get => m_size; set => m_size = value; }
     }
 

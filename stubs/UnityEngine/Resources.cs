@@ -34,8 +34,6 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
         public string text
@@ -47,15 +45,14 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes => (byte[])m_bytes.Clone();
         public override string ToString() => text;
     }
 
     public class Texture : Object
     {
         internal int m_width, m_height;
-        public virtual int width { get => m_width; set => m_width = value; }
-        public virtual int height { get => m_height; set => m_height = value; }
+        public virtual int width { get => m_width; }
+        public virtual int height { get => m_height; }
     }
 
     public sealed class Texture2D : Texture
@@ -66,27 +63,23 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
         private Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture is not null ? texture.name : "" };
+            new Sprite { texture = texture, name = texture is not null ? texture.name : "" };
 
         /// <summary>A blank placeholder sprite (used by Engine.BlankSprite).</summary>
         internal static Sprite Blank(string name) => Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
     }
 
     /// <summary>Reads a local file at once: url is "file://" + path or a path.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly byte[] m_bytes;
 
         public WWW(string url)
         {
-            this.url = url;
             string path = url ?? "";
             if (path.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
             {
@@ -94,7 +87,7 @@ namespace UnityEngine
                 if (!(path.Length > 1 && path[1] == ':')) path = "/" + path;
             }
             try { m_bytes = File.ReadAllBytes(path); }
-            catch (Exception e) { m_bytes = new byte[0]; error = e.Message; }
+            catch (Exception) { m_bytes = new byte[0]; }
             string n = Path.GetFileNameWithoutExtension(path);
             // A PNG keeps its width and height big-endian at bytes 16..23.
             bool png = m_bytes.Length >= 24 && m_bytes[1] == 'P' && m_bytes[2] == 'N' && m_bytes[3] == 'G';
@@ -103,11 +96,6 @@ namespace UnityEngine
 
         int BigEndian(int i) => (m_bytes[i] << 24) | (m_bytes[i + 1] << 16) | (m_bytes[i + 2] << 8) | m_bytes[i + 3];
 
-        public string url { get; }
-        public string error { get; }
-        public bool isDone => true;
-        public byte[] bytes => m_bytes;
         public Texture2D texture { get; }
-        public void Dispose() { }
     }
 }

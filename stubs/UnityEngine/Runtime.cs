@@ -60,8 +60,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) return MakeRect(go);
             if (typeof(Transform).IsAssignableFrom(type)) return go.m_transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
-                    if (t is not null && go.GetComponent(t) is null) AddComponent(go, t);
+                if (go.GetComponent(r.m_Type0) is null) AddComponent(go, r.m_Type0);
             Component c = CreateComponent(go, type);
             if (c is MonoBehaviour b && !go.m_asset)
             {
@@ -111,13 +110,11 @@ namespace UnityEngine
             return rt;
         }
 
-        internal static void SetParent(Transform t, Transform parent, bool worldPositionStays, bool messages = true)
+        internal static void SetParent(Transform t, Transform parent)
         {
             if (parent is not null && parent.m_go is not null && !ReferenceEquals(parent.m_go.m_transform, parent)) parent = parent.m_go.m_transform; // replaced by a RectTransform
             t = t.m_go.m_transform;
             if (ReferenceEquals(t.m_parent, parent)) return;
-            for (Transform p = parent; p is not null; p = p.m_parent)
-                if (ReferenceEquals(p, t)) { Engine.Log("SetParent: cannot parent " + t.name + " under itself"); return; }
             GameObject go = t.m_go;
             bool wasOn = !go.m_asset && go.activeInHierarchy;
             Vector3 pos = t.position, scale = t.lossyScale;
@@ -131,14 +128,11 @@ namespace UnityEngine
                 SetAsset(go, parent.m_go.m_asset);
             }
             else go.m_dontDestroy = oldRoot.m_dontDestroy;
-            if (worldPositionStays)
-            {
-                t.position = pos;
-                t.rotation = rot;
-                t.m_localScale = parent is null ? scale : Vector3.Unscale(scale, parent.lossyScale);
-            }
+            t.position = pos;
+            t.rotation = rot;
+            t.m_localScale = parent is null ? scale : Vector3.Unscale(scale, parent.lossyScale);
             bool nowOn = !go.m_asset && go.activeInHierarchy;
-            if (messages && wasOn != nowOn && go.Alive && !Quiet(go))
+            if (wasOn != nowOn && go.Alive && !Quiet(go))
             {
                 if (nowOn) Activate(go); else Deactivate(go);
             }
@@ -214,8 +208,6 @@ namespace UnityEngine
             return d[key] = m;
         }
 
-        internal static bool HasMethod(MonoBehaviour b, string name) => Method(b.GetType(), name, 0) is not null;
-
         /// <summary>Calls a message by reflection (any access, on the type and its bases); an exception is printed.
         /// A message that returns IEnumerator runs as a coroutine.</summary>
         internal static void Send(MonoBehaviour b, string name, params object[] args)
@@ -256,8 +248,6 @@ namespace UnityEngine
         internal static void Destroy(Object obj)
         {
             if ((object)obj is null || obj.m_destroyed) return;
-            GameObject go = obj as GameObject ?? (obj as Component)?.m_go;
-            if (go is not null && go.m_asset && !building) { Engine.Log("Destroying assets is not permitted to avoid data loss: " + obj.name); return; }
             if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
         }
 
@@ -278,7 +268,6 @@ namespace UnityEngine
             switch (o)
             {
                 case GameObject g: DestroyTree(g); break;
-                case Transform _: Engine.Log("Destroying the transform component is not permitted: " + o.name); break;
                 case Component c:
                     if (c is MonoBehaviour b && c.Alive)
                     {
@@ -329,12 +318,6 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine is null) throw new NullReferenceException("StartCoroutine: routine is null");
-            if (!owner.Alive || owner.m_go.m_asset || !owner.m_go.activeInHierarchy)
-            {
-                Engine.Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
-                return null;
-            }
             var c = new Coroutine(owner, routine);
             coroutines.Add(c);
             c.Step();
@@ -363,8 +346,7 @@ namespace UnityEngine
             {
                 if (!t.owner.Alive) { invokes.Remove(t); continue; }
                 if (Time.s_frame <= t.frame || Time.s_time + 1e-5 < t.at || !invokes.Remove(t)) continue;
-                if (HasMethod(t.owner, t.method)) Send(t.owner, t.method);
-                else Engine.Log("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
+                Send(t.owner, t.method);
             }
         }
 
@@ -453,21 +435,12 @@ namespace UnityEngine
             }
         }
 
-        internal static bool RequestLoad(string name)
-        {
-            if (name is null || !scenes.ContainsKey(name))
-            {
-                Engine.Log("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-                return false;
-            }
-            pendingScene = name;
-            return true;
-        }
+        internal static void RequestLoad(string name) => pendingScene = name;
 
         /// <summary>Destroys the scene's objects (not DontDestroyOnLoad ones), runs the builder, then Awake/OnEnable in creation order.</summary>
         internal static void LoadNow(string name)
         {
-            if (!scenes.TryGetValue(name, out Action build)) { RequestLoad(name); return; }
+            Action build = scenes[name];
             FlushDestroys();
             foreach (GameObject root in objects.ToArray())
                 if (!root.m_destroyed && !root.m_asset && root.m_transform.m_parent is null && !root.m_dontDestroy) DestroyTree(root);

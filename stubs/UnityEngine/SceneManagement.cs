@@ -7,7 +7,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_name;
         public string name => m_name ?? "";
-        public bool isLoaded => !string.IsNullOrEmpty(m_name);
     }
 
     public static class SceneManager
@@ -18,7 +17,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            if (!Runtime.RequestLoad(sceneName)) return null;
+            Runtime.RequestLoad(sceneName);
             if (Runtime.pendingOp is not null) Runtime.pendingOp.m_done = true;
             return Runtime.pendingOp = new AsyncOperation();
         }
@@ -32,7 +31,5 @@ namespace UnityEngine
     {
         internal bool m_done;
         public bool isDone => m_done;
-        public float progress => m_done ? 1f : 0.9f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: what Unity's serializer does for the scripts. A new component's serialized fields
 // (public or [SerializeField]) of string, array, List, UnityEvent and [Serializable] class types are never null, and
-// Instantiate copies serialized fields deeply, with references into the copied hierarchy pointed at the copies.
+// Instantiate copies serialized fields, arrays and lists deeply, with references into the copied hierarchy pointed at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -94,24 +94,9 @@ namespace UnityEngine
             internal Object Map(Object o) => map.TryGetValue(o, out object m) ? (Object)m : o;
         }
 
-        internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        internal static Object Instantiate(Object original)
         {
-            Object o = Instantiate(original, parent, false);
-            Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t is not null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
-
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
-        {
-            if ((object)original is null || !original.Alive) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.m_go;
-            if (src is null)
-            {
-                var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject src = (GameObject)original;
             var ctx = new Ctx();
             GameObject clone = CloneTree(src, ctx);
             clone.m_name = src.m_name + "(Clone)";
@@ -121,14 +106,14 @@ namespace UnityEngine
                 if (p.Key is Behaviour b) ((Behaviour)p.Value).m_enabled = b.m_enabled;
             }
             Transform ct = clone.m_transform;
-            if (parent is not null) Runtime.SetParent(ct, parent, false, false);
-            if (parent is null || worldPositionStays) { ct.position = src.m_transform.position; ct.rotation = src.m_transform.rotation; }
+            ct.position = src.m_transform.position;
+            ct.rotation = src.m_transform.rotation;
             if (clone.m_inBuild && Runtime.building)
             {
                 foreach (MonoBehaviour b in clone.GetComponentsInChildren<MonoBehaviour>(true)) Runtime.pendingAwake.Add(b);
             }
             else Runtime.Activate(clone);
-            return original is GameObject ? clone : (Object)ctx.map[original];
+            return clone;
         }
 
         static GameObject CloneTree(GameObject src, Ctx ctx)
@@ -173,7 +158,6 @@ namespace UnityEngine
             Type t = v.GetType();
             if (v is Object o) return ctx.Map(o);
             if (t.IsPrimitive || t.IsEnum || v is string || depth > 20) return v;
-            if (v is Delegate d) return Rebind(d, ctx);
             if (v is UnityEventBase e)
             {
                 var n = (UnityEventBase)Activator.CreateInstance(t, true);
@@ -200,45 +184,15 @@ namespace UnityEngine
                 foreach (DictionaryEntry x in dict) n[x.Key] = Copy(x.Value, typeof(object), ctx, depth + 1);
                 return n;
             }
-            if (IsEngine(t) && t.IsValueType) return v;
-            if (IsSerializableClass(t))
-            {
-                object n = New(t);
-                CopyFields(v, n, ctx, depth + 1);
-                return n;
-            }
             return v;
         }
 
-        /// <summary>A listener whose target is an object in the copied hierarchy calls the copy; so does a lambda whose
-        /// captured objects are in it (the closure is copied with those references remapped).</summary>
+        /// <summary>A listener whose target is an object in the copied hierarchy calls the copy.</summary>
         static Delegate Rebind(Delegate d, Ctx ctx)
         {
-            Delegate[] parts = d.GetInvocationList();
-            if (parts.Length > 1)
-            {
-                var n = new Delegate[parts.Length];
-                for (int i = 0; i < parts.Length; i++) n[i] = Rebind(parts[i], ctx);
-                return Delegate.Combine(n);
-            }
-            object target = d.Target;
-            if (target is Object o)
-            {
-                Object m = ctx.Map(o);
-                return ReferenceEquals(m, o) ? d : Delegate.CreateDelegate(d.GetType(), m, d.Method);
-            }
-            if (target is null || !target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) return d;
-            FieldInfo[] fields = target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            bool any = false;
-            foreach (FieldInfo f in fields) if (f.GetValue(target) is Object fo && ctx.map.ContainsKey(fo)) any = true;
-            if (!any) return d;
-            object closure = RuntimeHelpers.GetUninitializedObject(target.GetType());
-            foreach (FieldInfo f in fields)
-            {
-                object fv = f.GetValue(target);
-                f.SetValue(closure, fv is Object fo ? ctx.Map(fo) : fv);
-            }
-            return Delegate.CreateDelegate(d.GetType(), closure, d.Method);
+            if (!(d.Target is Object o)) return d;
+            Object m = ctx.Map(o);
+            return ReferenceEquals(m, o) ? d : Delegate.CreateDelegate(d.GetType(), m, d.Method);
         }
     }
 }

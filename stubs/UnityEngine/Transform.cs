@@ -14,27 +14,11 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent { get => m_parent; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.m_parent is not null) t = t.m_parent; return t; } }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
 
-        public void SetParent(Transform parent) => Runtime.SetParent(this, parent, true);
-        public void SetParent(Transform parent, bool worldPositionStays) => Runtime.SetParent(this, parent, worldPositionStays);
-
-        /// <summary>Finds a descendant by name or by a path "Child/Grandchild".</summary>
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.m_children) if (c.name == part) { next = c; break; }
-                if (next is null) return null;
-                t = next;
-            }
-            return t;
-        }
+        public void SetParent(Transform parent) => Runtime.SetParent(this, parent);
 
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI): Graphic, Image, Text, Selectable and Button. Nothing is drawn; they
+// Stand-in for Unity UI (UnityEngine.UI): Graphic, Image, Selectable and Button. Nothing is drawn; they
 // keep what is set. A UI component makes its object's transform a RectTransform. Engine.Click presses a Button.
 using System;
 using UnityEngine.Events;
@@ -22,12 +22,6 @@ namespace UnityEngine.UI
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         /// <summary>Kept within 0..1.</summary>
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-    }
-
-    public class Text : Graphic
-    {
-        internal string m_Text = "";
-        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
     [RequireComponent(typeof(RectTransform))]
