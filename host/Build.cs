@@ -41,13 +41,13 @@ namespace MelsaVo.Host
         /// <summary>
         /// A text that LocalizationModule fills from strings.xml.
         /// </summary>
-        public static TMP_Text Label(string name, GameObject parent, string key, bool upper = false)
+        public static TMP_Text Label(string name, GameObject parent, string key, bool lower = false)
         {
             TMP_Text label = Text(name, parent);
             LocalizationModule module = label.gameObject.AddComponent<LocalizationModule>();
             module.Key = key;
             module.LocalizableText = label;
-            module.ToLowe = upper;
+            module.ToLowe = lower;
             return label;
         }
 

@@ -407,7 +407,8 @@ namespace MelsaVo
                 colorImage.color = GameplayController.Instance.NormalColor;
                 isReady = true;
             } else {
-                blockObject.SetActive(true);
+                blockObject.SetActive(false);
+                colorImage.gameObject.SetActive(true);
                 colorImage.color = myColor;
                 isReady = true;
             }

@@ -71,10 +71,9 @@ namespace MelsaVo
         /// </summary>
         public void Initialize()
         {
-            // Only the first autoplay page whose world matches the highest open world and whose
-            // level is reached gets handled. Once such a page is found, the method returns without
-            // raising ClosingDialogEvent, even when the level-state check fails and nothing is
-            // shown.
+            // The first autoplay page whose world matches the highest open world, whose level is
+            // reached and whose level state holds is shown, and the method returns without raising
+            // ClosingDialogEvent.
             for (int i = 0; i < DialogPages.Count; i++)
             {
                 if (DialogPages[i].Autoplay)
@@ -100,9 +99,8 @@ namespace MelsaVo
                                 // The page is marked as shown at the moment it opens, so it never
                                 // autoplays again for this player, even if the dialog is skipped.
                                 PlayerController.Instance.SetDialogsShowedStateWithId(DialogPages[i].Id, true);
+                                return;
                             }
-
-                            return;
                         }
                     }
                     catch { }
@@ -111,8 +109,8 @@ namespace MelsaVo
                 }
             }
 
-            // Raised only when no autoplay page matched, so listeners can go on as if a dialog had
-            // already closed.
+            // Raised only when no autoplay page was shown, so listeners can go on as if a dialog
+            // had already closed.
             ClosingDialogEvent.Invoke();
         }
 

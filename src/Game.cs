@@ -206,9 +206,8 @@ namespace MelsaVo
                 doc.LoadXml(textAsset.text);
             }
 
-            // FirstChild must be the config element. An XML declaration or a comment at the top
-            // would break the cast.
-            XmlElement configNode = (XmlElement)doc.FirstChild;
+            // The root element is the config element, whatever declaration or comment comes first.
+            XmlElement configNode = doc.DocumentElement;
             
             Platform = configNode.GetAttribute("platform");
 

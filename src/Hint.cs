@@ -204,6 +204,13 @@ namespace MelsaVo
                         }
                     }
 
+                    // With every cell of the colour done there is nothing to solve: the hint stays ready.
+                    if (candidates.Count == 0)
+                    {
+                        Cancel();
+                        break;
+                    }
+
                     // Integer Random.Range excludes the upper bound, so any candidate index from 0
                     // to Count - 1 can be picked.
                     CreateHintObject(candidates[Random.Range(0, candidates.Count)]);

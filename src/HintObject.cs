@@ -75,9 +75,8 @@ namespace MelsaVo
             GameplayController.Instance.CurrentDrawingType = DrawingType.None;
             GameplayController.Instance.ResetPaintStack();
 
-            // destroy
-            yield return new WaitForSeconds(1F);
-            Destroy(gameObject);
+            // destroy; the object is inactive, so this coroutine does not run again
+            Destroy(gameObject, 1F);
         }
     }
 }

@@ -34,7 +34,7 @@ namespace MelsaVo
 
             if (ToLowe)
             {
-                text = text.ToUpper();
+                text = text.ToLower();
             }
 
             if (LocalizableText != null)

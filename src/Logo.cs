@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -76,13 +77,13 @@ namespace MelsaVo
             }
 
             // The loaded logo overrides the language list choice when one is available.
-            LoadLogo();
+            StartCoroutine(LoadLogo());
         }
 
         /// <summary>
         /// Load logo from root
         /// </summary>
-        private void LoadLogo()
+        private IEnumerator LoadLogo()
         {
             // check root image
             if (CurrentLogo != null)
@@ -90,7 +91,7 @@ namespace MelsaVo
                 // The cached sprite is static, so the file is loaded at most once per session and
                 // reused in every scene.
                 CurrentImage.sprite = CurrentLogo;
-                return;
+                yield break;
             }
 
             // check root folder
@@ -104,8 +105,11 @@ namespace MelsaVo
                 {
                     // get file
                     www = new WWW("file:///" + path);
+                    // The texture is ready only once the request is done.
+                    yield return www;
                     // The sprite's pivot is at the bottom-left, at 10 pixels per unit.
                     CurrentLogo = Sprite.Create(www.texture, new Rect(0F, 0F, www.texture.width, www.texture.height), new Vector2(0F, 0F), 10F);
+                    www.Dispose();
 
                     // create
                     CurrentImage.sprite = CurrentLogo;

@@ -302,6 +302,9 @@ namespace MelsaVo
 
         public void HideHorseParts()
         {
+            if (GroupAnimatorShow < 0)
+                return;
+
             for (int i = 0; i < HorseParts[GroupAnimatorShow].Elements.Count; ++i)
             {
                 HorseParts[GroupAnimatorShow].Elements[i].MainImageOff?.Invoke();

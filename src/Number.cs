@@ -96,7 +96,7 @@ namespace MelsaVo
         public Number(string value, Color color)
         {
             MyValue = value;
-            MyColor = color;
+            myColor = color;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace MelsaVo
         public Number(string value, Color color, List<Cell> cells)
         {
             MyValue = value;
-            MyColor = color;
+            myColor = color;
             Cells = cells;
         }
 

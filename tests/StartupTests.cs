@@ -83,13 +83,13 @@ namespace MelsaVo.Tests
         }
 
         [Fact]
-        public void LocalizationModuleUpperCasesWhereItsFlagIsSet()
+        public void LocalizationModuleLowerCasesWhereItsFlagIsSet()
         {
             Start();
             TMPro.TMP_Text text = SceneBuilders.Label("Caption", null, "button_play", true);
             Engine.RunFrame();
 
-            Assert.Equal("PLAY", text.text);
+            Assert.Equal("play", text.text);
         }
 
         [Fact]
@@ -105,7 +105,7 @@ namespace MelsaVo.Tests
             Application.dataPath = data;
 
             Engine.LoadScene("Title");
-            Engine.RunFrame();
+            Engine.RunFrames(2);
             Assert.Equal(64, Engine.Find("Logo").GetComponent<Image>().sprite.texture.width);
 
             File.Delete(Path.Combine(data, "Resources/Localization/en/gameLogo.png"));
@@ -210,7 +210,7 @@ namespace MelsaVo.Tests
         [Fact]
         public void GameXmlBesideTheDataFolderServesWhenTheDataFolderHasNone()
         {
-            DataPath("Data/Resources/Game.xml", "<config platform=\"linux\" language=\"ru\"/>");
+            DataPath("Data/Resources/Game.xml", "<?xml version=\"1.0\"?><!-- settings --><config platform=\"linux\" language=\"ru\"/>");
             Application.dataPath = Path.Combine(SaveDir, "data", "Game_Data");
             Directory.CreateDirectory(Application.dataPath);
             new GameObject("Loader").AddComponent<LoaderController>();

@@ -36,6 +36,9 @@ namespace UnityEngine
         /// <summary>Destroys the object at the end of the frame (a GameObject with its children).</summary>
         public static void Destroy(Object obj) => Runtime.Destroy(obj);
 
+        /// <summary>Destroys the object at the end of the frame in which t more seconds of game time have passed.</summary>
+        public static void Destroy(Object obj, float t) => Runtime.timedDestroys.Add((obj, Time.s_time + t));
+
         /// <summary>Keeps the object's root across scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Resources (text files beside the program, or assets the host registered),
-// TextAsset, Texture/Texture2D, Sprite and WWW (reads a local file; a PNG gives a texture of its size).
+// TextAsset, Texture/Texture2D, Sprite and WWW (reads a local file, done on the next frame; a PNG gives a texture of its size).
 using System;
 using System.IO;
 
@@ -73,10 +73,12 @@ namespace UnityEngine
         internal static Sprite Blank(string name) => Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
     }
 
-    /// <summary>Reads a local file at once: url is "file://" + path or a path.</summary>
-    public class WWW
+    /// <summary>Reads a local file, done on the next frame: url is "file://" + path or a path.</summary>
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] m_bytes;
+        readonly Texture2D m_texture;
+        readonly long m_frame = Time.s_frame;
 
         public WWW(string url)
         {
@@ -91,11 +93,18 @@ namespace UnityEngine
             string n = Path.GetFileNameWithoutExtension(path);
             // A PNG keeps its width and height big-endian at bytes 16..23.
             bool png = m_bytes.Length >= 24 && m_bytes[1] == 'P' && m_bytes[2] == 'N' && m_bytes[3] == 'G';
-            texture = new Texture2D(png ? BigEndian(16) : 0, png ? BigEndian(20) : 0) { name = n };
+            m_texture = new Texture2D(png ? BigEndian(16) : 0, png ? BigEndian(20) : 0) { name = n };
         }
 
         int BigEndian(int i) => (m_bytes[i] << 24) | (m_bytes[i + 1] << 16) | (m_bytes[i + 2] << 8) | m_bytes[i + 3];
 
-        public Texture2D texture { get; }
+        public bool isDone => Time.s_frame > m_frame;
+        public override bool keepWaiting => !isDone;
+
+        /// <summary>An 8x8 placeholder until the request is done.</summary>
+        public Texture2D texture => isDone ? m_texture : new Texture2D(8, 8);
+
+        /// <summary>Nothing native is held here.</summary>
+        public void Dispose() { }
     }
 }

@@ -21,6 +21,7 @@ namespace UnityEngine
         internal static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
         internal static readonly List<AnimEvent> animEvents = new List<AnimEvent>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
+        internal static readonly List<(Object obj, double at)> timedDestroys = new List<(Object obj, double at)>();
         internal static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -39,7 +40,7 @@ namespace UnityEngine
                 foreach (Component c in go.m_components) c.m_destroyed = true;
             }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); animEvents.Clear();
-            pendingDestroy.Clear(); pendingAwake.Clear(); scenes.Clear(); assets.Clear();
+            pendingDestroy.Clear(); timedDestroys.Clear(); pendingAwake.Clear(); scenes.Clear(); assets.Clear();
             activeScene = ""; pendingScene = null; pendingOp = null; building = false;
             pointerOver = hovered = pressed = null;
         }
@@ -348,6 +349,8 @@ namespace UnityEngine
                 if (Time.s_frame <= t.frame || Time.s_time + 1e-5 < t.at || !invokes.Remove(t)) continue;
                 Send(t.owner, t.method);
             }
+            foreach ((Object obj, double at) d in timedDestroys.ToArray())
+                if (Time.s_time + 1e-5 >= d.at && timedDestroys.Remove(d)) Destroy(d.obj);
         }
 
         internal static void ScheduleAnimEvent(Animator a, string parameter, float length, UnityAction action) =>
