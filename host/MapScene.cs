@@ -60,7 +60,7 @@ namespace MelsaVo.Host
             // Layer 2: the levels list of the chosen world, three levels a page.
             map.LevelWindowHeadText = Text("Head", layers[1]);
             map.LevelWindowScrollRectMover = Add<ScrollRectMover>("Levels", layers[1]);
-            PagesSwitcher pages = map.m_PagesSwitcher = map.LevelWindowScrollRectMover.gameObject.AddComponent<PagesSwitcher>();
+            PagesSwitcher pages = map.PagesSwitcher = map.LevelWindowScrollRectMover.gameObject.AddComponent<PagesSwitcher>();
             pages.Page = Obj("Page", pages.gameObject);
             pages.MaxPages = 2;
             pages.StepPagePosition = new Vector3(-900, 0, 0);
@@ -165,8 +165,8 @@ namespace MelsaVo.Host
             map.WorldLockWindow = Add<Window>("World Lock Window", null, false);
             Label("Text", map.WorldLockWindow.gameObject, "map_world_locked");
             map.ButtonOk = Button("OK", map.WorldLockWindow.gameObject, "button_ok", () => map.WorldLockWindow.SetActive(false));
-            map.mButtonState = map.ButtonOk.gameObject.AddComponent<ButtonState>();
-            map.mButtonState.Button = map.ButtonOk;
+            map.ButtonState = map.ButtonOk.gameObject.AddComponent<ButtonState>();
+            map.ButtonState.Button = map.ButtonOk;
 
             map.NoCurrencyWindow = Add<Window>("No Currency Window", null, false);
             Label("Text", map.NoCurrencyWindow.gameObject, "map_no_currency");

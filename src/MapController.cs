@@ -93,7 +93,7 @@ namespace MelsaVo
 
         public Window WorldLockWindow { get { return worldLockWindow; } set { worldLockWindow = value; } }
         public Button ButtonOk { get { return buttonOk; } set { buttonOk = value; } }
-        public ButtonState mButtonState { get { return buttonState; } set { buttonState = value; } }
+        public ButtonState ButtonState { get { return buttonState; } set { buttonState = value; } }
 
         public int CoinsForMinigame { get { return coinsForMinigame; } set { coinsForMinigame = value; } }
         public Window NoCurrencyWindow { get { return noCurrencyWindow; } set { noCurrencyWindow = value; } }
@@ -107,7 +107,7 @@ namespace MelsaVo
         /// </summary>
         public WindowMapStates WindowMapState { get { return (WindowMapStates)MapAnimator.GetInteger("State"); } set { MapAnimator.SetInteger("State", (int)value); } }
 
-        public PagesSwitcher m_PagesSwitcher { get { return pagesSwitcher; } set { pagesSwitcher = value; } }
+        public PagesSwitcher PagesSwitcher { get { return pagesSwitcher; } set { pagesSwitcher = value; } }
 
         #region >> Receive
 
@@ -225,11 +225,11 @@ namespace MelsaVo
                         // integer division. For example, with 20 levels and 4 pages, level 12
                         // gives 11 / 5 = 2, the third page. MaxPages must be at most
                         // LevelsInWorldCount, or the divisor becomes zero.
-                        m_PagesSwitcher.CurrentPage = Mathf.FloorToInt((PlayerController.Instance.GetMaxOpenLevel().Id - 1) / (Game.LevelsInWorldCount / m_PagesSwitcher.MaxPages));
-                        m_PagesSwitcher.SetPage(Mathf.FloorToInt((PlayerController.Instance.GetMaxOpenLevel().Id - 1) / (Game.LevelsInWorldCount / m_PagesSwitcher.MaxPages)), true);
+                        PagesSwitcher.CurrentPage = Mathf.FloorToInt((PlayerController.Instance.GetMaxOpenLevel().Id - 1) / (Game.LevelsInWorldCount / PagesSwitcher.MaxPages));
+                        PagesSwitcher.SetPage(Mathf.FloorToInt((PlayerController.Instance.GetMaxOpenLevel().Id - 1) / (Game.LevelsInWorldCount / PagesSwitcher.MaxPages)), true);
                     }
                     else
-                        m_PagesSwitcher.ResetPage();
+                        PagesSwitcher.ResetPage();
 
                     // While Initialize restores the levels list, the immediate state is already
                     // set, so the animated ShowLayer2 is skipped.
@@ -248,12 +248,12 @@ namespace MelsaVo
         public System.Collections.IEnumerator ShowWorldLockWindow()
         {
             WorldLockWindow.SetActive(true);
-            mButtonState.OnDisabled = true;
+            ButtonState.OnDisabled = true;
             ButtonOk.interactable = false;
 
             yield return new WaitForSeconds(0.15f);
 
-            mButtonState.OnDisabled = false;
+            ButtonState.OnDisabled = false;
             ButtonOk.interactable = true;
         }
 

@@ -90,7 +90,7 @@ namespace MelsaVo.Tests
             Assert.True(Shown("Layer 2"));
             Assert.False(Shown("Layer 1"));
             Assert.Equal("MEADOW", Text("Layer 2/Head"));
-            Assert.Equal(1, MapController.Instance.m_PagesSwitcher.CurrentPage);
+            Assert.Equal(1, MapController.Instance.PagesSwitcher.CurrentPage);
         }
 
         [Fact]
@@ -333,7 +333,7 @@ namespace MelsaVo.Tests
             LoadMap();
             ClickOn("Layer 1/World " + clicked);
             Engine.RunSeconds(0.5f);
-            Assert.Equal(page, MapController.Instance.m_PagesSwitcher.CurrentPage);
+            Assert.Equal(page, MapController.Instance.PagesSwitcher.CurrentPage);
             Assert.Equal(new Vector3(-900 * page, 0, 0), At("Layer 2/Levels/Page").transform.localPosition);
         }
 
@@ -351,7 +351,7 @@ namespace MelsaVo.Tests
             Engine.RunSeconds(0.5f);
             Assert.Equal(clicked, Press("Layer 2/" + button));
             Engine.RunSeconds(0.5f);
-            Assert.Equal(page, MapController.Instance.m_PagesSwitcher.CurrentPage);
+            Assert.Equal(page, MapController.Instance.PagesSwitcher.CurrentPage);
             Assert.Equal(new Vector3(-900 * page, 0, 0), At("Layer 2/Levels/Page").transform.localPosition);
             Assert.Equal(previous, At("Layer 2/Previous").GetComponent<Button>().interactable);
             Assert.Equal(next, At("Layer 2/Next").GetComponent<Button>().interactable);
