@@ -76,12 +76,12 @@ namespace MelsaVo
         }
         public static string GetRegexText(string key, string symbol, string replace)
         {
-            string modtKey = GetText(key);
+            string keyText = GetText(key);
 
             // Replaces symbol together with an optional following dot. Symbol is used as a regex
             // pattern.
             var regex = new Regex("(" + symbol + "\\.?)");
-            var result = regex.Replace(modtKey, replace);
+            var result = regex.Replace(keyText, replace);
 
             return result;
         }
