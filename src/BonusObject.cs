@@ -74,14 +74,14 @@ namespace MelsaVo
         {
             IsFinish = false;
 
-            double R = Mathf.Sqrt(
+            float distance = Mathf.Sqrt(
                 Mathf.Pow(finishPos.x - transform.localPosition.x, 2) +
                 Mathf.Pow(finishPos.y - transform.localPosition.y, 2)
                 );
 
             // The step per frame is 1/100 of the starting distance, so every flight takes about
             // 100 frames whatever its length, e.g. 250 units at 2.5 per frame.
-            float speed = (float)R / 100;
+            float speed = distance / 100;
 
             // Exact comparison is fine here because MoveTowards lands exactly on the target.
             while (transform.localPosition != finishPos)

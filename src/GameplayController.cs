@@ -1528,7 +1528,7 @@ namespace MelsaVo
 
 		public Cell CreateCell(Vector2 value, int i, int j, Color color)
 		{
-			GameObject temp = Instantiate(cellPrefab) as GameObject;
+			GameObject temp = Instantiate(cellPrefab);
 			temp.transform.SetParent(cellParent.transform);
 			temp.transform.localPosition = value;
 			temp.transform.localScale = new Vector3(CellSize.x, CellSize.y, 1);
@@ -1630,7 +1630,7 @@ namespace MelsaVo
 						{
 							if (temp > 0)
 							{
-								GameObject tempObject = Instantiate(numberPrefab) as GameObject;
+								GameObject tempObject = Instantiate(numberPrefab);
 								tempObject.transform.SetParent(tempNumberColomn.transform);
 								tempObject.transform.localScale = new Vector3(1, 1, 1);
 								tempObject.GetComponent<Number>().MyValue = temp.ToString();
@@ -1649,7 +1649,7 @@ namespace MelsaVo
 					// flushed here.
 					if (temp > 0)
 					{
-						GameObject tempObject = Instantiate(numberPrefab) as GameObject;
+						GameObject tempObject = Instantiate(numberPrefab);
 						tempObject.transform.SetParent(tempNumberColomn.transform);
 						tempObject.transform.localScale = new Vector3(1, 1, 1);
 						tempObject.GetComponent<Number>().MyValue = temp.ToString();
@@ -1724,7 +1724,7 @@ namespace MelsaVo
 						{
 							if (temp > 0)
 							{
-								GameObject tempObject = Instantiate(numberPrefab) as GameObject;
+								GameObject tempObject = Instantiate(numberPrefab);
 								tempObject.transform.SetParent(tempNumberLine.transform);
 								tempObject.transform.localScale = new Vector3(1, 1, 1);
 								tempObject.GetComponent<Number>().MyValue = temp.ToString();
@@ -1741,7 +1741,7 @@ namespace MelsaVo
 
 					if (temp > 0)
 					{
-						GameObject tempObject = Instantiate(numberPrefab) as GameObject;
+						GameObject tempObject = Instantiate(numberPrefab);
 						tempObject.transform.SetParent(tempNumberLine.transform);
 						tempObject.transform.localScale = new Vector3(1, 1, 1);
 						tempObject.GetComponent<Number>().MyValue = temp.ToString();
@@ -1780,7 +1780,7 @@ namespace MelsaVo
         {
 			for (int i = 0; i < ColomnsCount / 5; i++)
 			{
-				GameObject temp = Instantiate(NumbersPanelUpPrefab) as GameObject;
+				GameObject temp = Instantiate(NumbersPanelUpPrefab);
 				NumbersPanel tempPanel = temp.GetComponent<NumbersPanel>();
 				temp.transform.SetParent(NumbersPanelsParent.transform);
 				temp.transform.localScale = new Vector3(1, 1, 1);
@@ -1816,7 +1816,7 @@ namespace MelsaVo
         {
 			for (int i = 0; i < LinesCount / 5; i++)
 			{
-				GameObject temp = Instantiate(NumbersPanelLeftPrefab) as GameObject;
+				GameObject temp = Instantiate(NumbersPanelLeftPrefab);
 				temp.transform.SetParent(NumbersPanelsParent.transform);
 				temp.transform.localScale = new Vector3(1, 1, 1);
 				temp.transform.localPosition = StartNumbersLeftPanelPosition + NumbersLeftPanelStep * i;
@@ -1843,22 +1843,22 @@ namespace MelsaVo
 			Vector3 posRightUp = Cells[0][ColomnsCount - 1].gameObject.transform.localPosition - new Vector3(CellSize.x * 2 - BorderSize.y / 2, CellSize.y * 2 - BorderSize.x / 2, 0f);
 			Vector3 posRightDwn = Cells[LinesCount - 1][ColomnsCount - 1].gameObject.transform.localPosition - new Vector3(CellSize.x * 2 - BorderSize.y / 2, -1f * (CellSize.y * 2 - BorderSize.x / 2), 0f);
 
-			GameObject leftUp = Instantiate(LeftUpAngleBorderPrefab) as GameObject;
+			GameObject leftUp = Instantiate(LeftUpAngleBorderPrefab);
 			leftUp.transform.SetParent(BordersParent.transform);
 			leftUp.transform.localScale = new Vector3(1, 1, 1);
 			leftUp.transform.localPosition = posLeftUp;
 
-			GameObject leftDwn = Instantiate(LeftDownAngleBorderPrefab) as GameObject;
+			GameObject leftDwn = Instantiate(LeftDownAngleBorderPrefab);
 			leftDwn.transform.SetParent(BordersParent.transform);
 			leftDwn.transform.localScale = new Vector3(1, 1, 1);
 			leftDwn.transform.localPosition = posLeftDwn;
 
-			GameObject rightUp = Instantiate(RightUpAngleBorderPrefab) as GameObject;
+			GameObject rightUp = Instantiate(RightUpAngleBorderPrefab);
 			rightUp.transform.SetParent(BordersParent.transform);
 			rightUp.transform.localScale = new Vector3(1, 1, 1);
 			rightUp.transform.localPosition = posRightUp;
 
-			GameObject rightDwn = Instantiate(RightDownAngleBorderPrefab) as GameObject;
+			GameObject rightDwn = Instantiate(RightDownAngleBorderPrefab);
 			rightDwn.transform.SetParent(BordersParent.transform);
 			rightDwn.transform.localScale = new Vector3(1, 1, 1);
 			rightDwn.transform.localPosition = posRightDwn;
@@ -1871,12 +1871,12 @@ namespace MelsaVo
 					Vector3 posLeft = Cells[i * 5][0].gameObject.transform.localPosition - new Vector3(CellSize.x / 2 + BorderSize.x / 2 + 0.5f, CellSize.y * 2, 0f);
 					Vector3 posRight = Cells[i * 5][ColomnsCount - 1].gameObject.transform.localPosition - new Vector3(-1f * (CellSize.x / 2 + BorderSize.x / 2 + 0.5f), CellSize.y * 2, 0f);
 
-					GameObject left = Instantiate(LeftBorderPrefab) as GameObject;
+					GameObject left = Instantiate(LeftBorderPrefab);
 					left.transform.SetParent(BordersParent.transform);
 					left.transform.localScale = new Vector3(1, 1, 1);
 					left.transform.localPosition = posLeft;
 
-					GameObject right = Instantiate(RightBorderPrefab) as GameObject;
+					GameObject right = Instantiate(RightBorderPrefab);
 					right.transform.SetParent(BordersParent.transform);
 					right.transform.localScale = new Vector3(1, 1, 1);
 					right.transform.localPosition = posRight;
@@ -1890,12 +1890,12 @@ namespace MelsaVo
 					Vector3 posUp = Cells[0][i * 5].gameObject.transform.localPosition - new Vector3(-1f * (CellSize.x * 2), -1f * (CellSize.x / 2 + BorderSize.x / 2 + 0.5f), 0f);
 					Vector3 posDwn = Cells[LinesCount - 1][i * 5].gameObject.transform.localPosition - new Vector3(-1f * (CellSize.x * 2), CellSize.x / 2 + BorderSize.x / 2 + 0.5f, 0f);
 
-					GameObject up = Instantiate(UpBorderPrefab) as GameObject;
+					GameObject up = Instantiate(UpBorderPrefab);
 					up.transform.SetParent(BordersParent.transform);
 					up.transform.localScale = new Vector3(1, 1, 1);
 					up.transform.localPosition = posUp;
 
-					GameObject dwn = Instantiate(DownBorderPrefab) as GameObject;
+					GameObject dwn = Instantiate(DownBorderPrefab);
 					dwn.transform.SetParent(BordersParent.transform);
 					dwn.transform.localScale = new Vector3(1, 1, 1);
 					dwn.transform.localPosition = posDwn;
@@ -2289,7 +2289,7 @@ namespace MelsaVo
 					}
 				}
 			}
-			return tempSum == tempSumOwn ? true : false;
+			return tempSum == tempSumOwn;
 		}
 
 		public void IncreaseCellsDone(Cell cell)
@@ -2323,7 +2323,7 @@ namespace MelsaVo
 				// Coin spacing is NumAvailableCells / NumberCoinsPerLevel, truncated to an
 				// integer. For example, 10 coins over 100 cells gives one coin every 10 done
 				// cells, and 10 over 95 truncates to every 9.
-				if (CoinsAvailableObtaining == true && CurrentNumberСoinsToСollect > 0 && CellsDone % (int)((1f / (((float)NumberCoinsPerLevel / NumAvailableCells) * 1f))) == 0)
+				if (CoinsAvailableObtaining == true && CurrentNumberСoinsToСollect > 0 && CellsDone % (int)(1f / ((float)NumberCoinsPerLevel / NumAvailableCells)) == 0)
 				{
 					AudioController.PlaySound(AudioKey.Bonus);
 					CreateBonus(0, cell.transform.position);
@@ -2669,7 +2669,7 @@ namespace MelsaVo
 			PlayerController.Instance.AddCurrency(CurrencyOnLevel);
 			// Stars awarded: 3 for no mistakes, 2 for one mistake, 1 otherwise.
 			PlayerController.Instance.SetLevelState(PlayerController.Instance.CurrentPlayerData.CurrentWorld, PlayerController.Instance.CurrentPlayerData.CurrentLevel, true,
-			MistakesCount <= 0 ? 3 : MistakesCount <= 1 ? 2 : MistakesCount <= 2 ? 1 : 1);
+			MistakesCount <= 0 ? 3 : MistakesCount <= 1 ? 2 : 1);
 			PlayerController.Instance.RequestOpenNextLevel();
 		}
 

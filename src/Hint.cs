@@ -159,7 +159,7 @@ namespace MelsaVo
                 // The fill grows from 0 to 1 as the remaining time falls. For example, a cooldown
                 // of 10 with 2.5 left gives 1 - 2.5 / 10 = 0.75. CooldownTime must be non-zero.
                 CurrentCooldownTime = CurrentCooldownTime - Time.deltaTime;
-                BoosterProgressImage.fillAmount = 1F - 1F * CurrentCooldownTime / CooldownTime;
+                BoosterProgressImage.fillAmount = 1F - CurrentCooldownTime / CooldownTime;
             }
         }
 
